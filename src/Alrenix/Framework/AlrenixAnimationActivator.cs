@@ -1,0 +1,171 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Alrenix.Framework
+{
+    /// <summary>
+    /// Drives several AlrenixMultiAnimator entries on one object and forwards the started and
+    /// finished events of their wrappers.
+    /// </summary>
+    public class AlrenixAnimationActivator : AlrenixAnimation
+    {
+
+        /// <summary>
+        /// Invoked when the animation is started
+        /// </summary>
+        [SerializeField]
+        public customEvent OnStarted;
+        /// <summary>
+        /// Invoked when the animation is finished
+        /// </summary>
+        [SerializeField]
+        public customEvent OnFinished;
+
+        [SerializeField]
+        [Tooltip("The multiplied animations you want to use for this gameObject.")]
+        public AlrenixMultiAnimator[] multiAnimations;
+        [SerializeField]
+        [Tooltip("The curve offset you want to use for this game object's animation, when using this it will override the curve offset of the base animation.")]
+        public float curveOffset;
+        [SerializeField]
+        [Tooltip("The delay you want to use for this game object's animation, when using this it will override the delay of the base animation.")]
+        public float delay;
+        [SerializeField]
+        [Tooltip("The duration you want to use for this game object's animation, when using this it will override the duration of the base animation.")]
+        public float duration;
+        [SerializeField]
+        [Tooltip("Whether to start the animation when this gameObject is activated")]
+        public bool OnEnabledForward;
+        [SerializeField]
+        [Tooltip("Whether to start the animation backwards when this gameObject is activated")]
+        public bool OnEnabledBackwards;
+
+        AlrenixAnimationWrapper tempLerp;
+        AlrenixAnimationWrapper[] tempLerps;
+
+        /// <summary>
+        /// Listeners attach to the wrappers in tempLerps from OnEnable, which runs before Start.
+        /// Those entries are still null, so null checks guard each one. Wrappers created by later
+        /// DoAnimate calls get no listeners.
+        /// </summary>
+        private void Start()
+        {
+            if (OnStarted != null)
+            {
+                for (int i = 0; i < tempLerps.Length; i++)
+                {
+                    if (tempLerps[i] != null && tempLerps[i].OnStarted != null)
+                        tempLerps[i].OnStarted.AddListener(LerpStarted);
+                }
+            }
+
+            if (OnFinished != null)
+            {
+                for (int i = 0; i < tempLerps.Length; i++)
+                {
+                    if (tempLerps[i] != null && tempLerps[i].OnFinished != null)
+                        tempLerps[i].OnFinished.AddListener(LerpFinished);
+                }
+            }
+        }
+
+        private void OnEnable()
+        {
+            // Recreated on every enable, which drops wrappers from earlier calls.
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                // If both flags are set, forward runs first and backwards right after it.
+                if (OnEnabledForward)
+                    multiAnimations[i].Animate(gameObject);
+                if (OnEnabledBackwards)
+                    multiAnimations[i].AnimateBackwards(gameObject);
+            }
+        }
+
+        /// <summary>
+        /// Each animation is disabled on this object so none keeps running while it is inactive.
+        /// </summary>
+        private void OnDisable()
+        {
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                multiAnimations[i].Disable(gameObject);
+            }
+        }
+
+        void LerpStarted()
+        {
+            OnStarted.Invoke();
+        }
+
+        void LerpFinished()
+        {
+            OnFinished.Invoke();
+        }
+
+        public override void DoAnimate()
+        {
+            // A new array is created on every call; the previous wrappers are no longer referenced
+            // here.
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                // A wrapper is created with this object's overrides before the animation starts.
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                multiAnimations[i].Animate(gameObject);
+            }
+        }
+
+        public override void DoAnimateBackwards()
+        {
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                multiAnimations[i].AnimateBackwards(gameObject);
+            }
+        }
+
+        public override void DoAnimateWithoutDelay()
+        {
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                multiAnimations[i].AnimateWithoutDelay(gameObject);
+            }
+        }
+
+        public override void DoAnimateBackwardsWithoutDelay()
+        {
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                multiAnimations[i].AnimateBackwardsWithoutDelay(gameObject);
+            }
+        }
+
+        public override void DoAnimateBackwardsWithNewDelay(float delay)
+        {
+            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            for (int i = 0; i < multiAnimations.Length; i++)
+            {
+                // The wrapper keeps the configured delay, while the backwards run uses the delay
+                // passed in.
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, this.delay, duration);
+                multiAnimations[i].AnimateBackwardsWithNewDelay(gameObject, delay);
+            }
+        }
+
+        /// <summary>
+        /// Parameterless UnityEvent subclass, so the events can be serialized and set in the
+        /// Inspector.
+        /// </summary>
+        [System.Serializable]
+        public class customEvent : UnityEvent
+        {
+        }
+    }
+}

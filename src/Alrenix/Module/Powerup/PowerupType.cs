@@ -1,0 +1,17 @@
+using UnityEngine;
+using Alrenix.Framework.Inventory;
+using Alrenix.Framework.Inventory.Price;
+using Alrenix.Framework.Data;
+
+namespace Alrenix.Module.Powerup
+{
+    /// <summary>
+    /// Whether a power-up is a pickup or changes spawn frequency.
+    /// </summary>
+    public enum PowerupType
+    {
+        Pickup,
+        Spawn_Frequency
+    }
+
+}
