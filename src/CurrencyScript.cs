@@ -23,7 +23,7 @@ public class CurrencyScript : Pickup
 
 		StatValue statVal = Singleton<StatManager>.Instance.GetStatValue("TotalCurrency");
 		// An undefined stat is set to 0 first, so the first coin ever picked up counts as 1.
-		if (statVal.type == ChimpStatType.Undefined)
+		if (statVal.type == StatValue.StatValueType.Undefined)
 		{
 			statVal.SetValue(0);
 		}

@@ -48,6 +48,10 @@ public class Debug
     {
     }
 
+    public static void DrawRay(UnityEngine.Vector3 start, UnityEngine.Vector3 dir, UnityEngine.Color color)
+    {
+    }
+
     /// <summary>
     /// Break still forwards to Unity and pauses the editor.
     /// </summary>

@@ -7,7 +7,7 @@ public class LangMgr
 	private Dictionary<string, string> cn = new Dictionary<string,string>();
 	private Dictionary<string, string> eng = new Dictionary<string, string>();
 	private bool isCn = true;
-	private LangMgr(){}
+	private LangMgr(){ init(); }
 	public static LangMgr Instance()
 	{
 		return _instance;

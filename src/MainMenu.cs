@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Alrenix.Framework.Core;
 using Alrenix.Module.Character;
 using Alrenix.Module.Powerup;
 using Alrenix.Module.Leaderboard;

@@ -1,8 +1,6 @@
 using Alrenix.Framework.Events;
-using Alrenix.Framework.Font.Text;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
-using Alrenix.Framework.Variables;
 using Alrenix.Module.Character;
 using DG.Tweening;
 using System;

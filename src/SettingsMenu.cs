@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections;
-using Alrenix.Framework.Variables;
 using Alrenix.Module.IAP;
 using Alrenix.Framework.Utility;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
-using Alrenix.Framework.Save;
 using Alrenix.Framework.Events;
 using Alrenix.Framework.Interface;
 
@@ -24,7 +23,7 @@ public class UICurrencyIngame : MonoBehaviour
         numbersUpdate = GetComponent<NumbersUpdate>();
         value = Singleton<StatManager>.Instance.GetStatValue("TotalCurrency");  //Get the stored currency stat
 
-        if (value.type == StatType.None)    //If it is a new person the stat will be none
+        if (value.type == StatValue.StatValueType.Undefined)    //If it is a new person the stat will be none
         {
             // A missing stat counts as 0, so the reads below always get a number.
             value.SetValue(0);
@@ -39,7 +38,7 @@ public class UICurrencyIngame : MonoBehaviour
     void UpdateText(object sender, GameEventArgs args)  //Call to update vurrency on screen UI
     {
         value = Singleton<StatManager>.Instance.GetStatValue("TotalCurrency");  //Get the total from the saved stats for the in game currency
-        if (value.type == StatType.None)    //Set a default value is brand new
+        if (value.type == StatValue.StatValueType.Undefined)    //Set a default value is brand new
         {
             value.SetValue(0);
         }

@@ -247,6 +247,15 @@ namespace Alrenix.Framework
             StopAnimation(wrapper);
             ResetAnimation(wrapper);
         }
+
+        /// <summary>
+        /// Seconds of one pass of this animator's own wrapper, with its start delay in front when
+        /// withDelay is true. Loops and sequences are not counted.
+        /// </summary>
+        public float TotalDuration(bool withDelay)
+        {
+            return (withDelay ? animationWrapper.startDelay : 0f) + animationWrapper.duration;
+        }
         #endregion
 
         #region PRIVATE METHODS

@@ -39,7 +39,7 @@ namespace Alrenix.Framework.Progress
             // places.
             Stats.StatValue Stat = Singleton<Stats.StatManager>.Instance.GetStatValue(StatName);
 
-            if (Stat.type == Stats.StatType.Integer)
+            if (Stat.type == Stats.StatValue.StatValueType.Undefined)
                 Stat.SetValue<int>(0);
 
             // Decimals of 2 produces the format "N2", a grouped number with two decimals.

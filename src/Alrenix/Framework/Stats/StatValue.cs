@@ -1,4 +1,5 @@
 using System;
+using Alrenix.Framework.Saving;
 
 namespace Alrenix.Framework.Stats
 {

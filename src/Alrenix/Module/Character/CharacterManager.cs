@@ -1,6 +1,5 @@
 using UnityEngine;
 using Alrenix.Framework.Utility;
-using Alrenix.Framework.Budget;
 using Alrenix.Framework.Events;
 using System.Collections.Generic;
 using Alrenix.Framework.Stats;

@@ -1,5 +1,4 @@
 using Alrenix.Framework.Events;
-using Alrenix.Framework.Tutorial;
 using Alrenix.Framework.Utility;
 using UnityEngine;
 using VoxelBusters.NativePlugins;

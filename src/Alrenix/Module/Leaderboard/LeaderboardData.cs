@@ -18,3 +18,19 @@ namespace Alrenix.Module.Leaderboard
         Progress,
     }
 }
+
+namespace Alrenix.Module.Leaderboard
+{
+    /// <summary>
+    /// One game-services leaderboard, by its global ID. IsCreated is set once the local user has
+    /// signed in and the board is in use, for the rest of the session.
+    /// </summary>
+    [System.Serializable]
+    public class LeaderboardData
+    {
+        public string id;
+
+        [System.NonSerialized]
+        public bool IsCreated;
+    }
+}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Alrenix.Framework.Inventory;
 using Alrenix.Framework.Inventory.Price;
-using Alrenix.Framework.Data;
 
 namespace Alrenix.Module.Powerup
 {
