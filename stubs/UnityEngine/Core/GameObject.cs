@@ -76,6 +76,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            // The object itself is searched whatever its state (ProgressScreen relies on it).
+            foreach (Component c in m_Components) if (c is T) return (T)(object)c;
             T[] all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default(T);
         }
