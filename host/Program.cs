@@ -75,6 +75,10 @@ namespace GameHost
             {
                 if (text.text != "") Console.WriteLine("  " + text.name + ": " + text.text);
             }
+            foreach (Toggle toggle in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Toggle>()))
+            {
+                Console.WriteLine("  " + toggle.name + ": " + (toggle.isOn ? "on" : "off"));
+            }
         }
     }
 }
