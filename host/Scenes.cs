@@ -363,14 +363,6 @@ namespace GameHost
             UIScore score = root.gameObject.AddComponent<UIScore>();
             score.lastScore = Build.Text("LastScore", root);
             score.bestScore = Build.Text("BestScore", root);
-            CurrencyText("MenuCurrency", root);
-        }
-
-        static void CurrencyText(string name, Transform parent)
-        {
-            Text text = Build.Text(name, parent);
-            text.gameObject.AddComponent<NumbersUpdate>();
-            text.gameObject.AddComponent<UICurrencyIngame>();
         }
 
         static void BuildHud(Transform canvas)
@@ -378,7 +370,9 @@ namespace GameHost
             Transform hud = Build.Ui("HUD", canvas).transform;
             Build.Text("Score", hud).gameObject.AddComponent<UIScoreIngame>();
             Build.Text("Hearts", hud).gameObject.AddComponent<UIHeartsIngame>();
-            CurrencyText("Currency", hud);
+            Text currency = Build.Text("Currency", hud);
+            currency.gameObject.AddComponent<NumbersUpdate>();
+            currency.gameObject.AddComponent<UICurrencyIngame>();
 
             Text warning = Build.Text("FloorIsLavaText", hud, "Floor is lava!");
             warning.gameObject.SetActive(false);

@@ -228,6 +228,7 @@ namespace GameHost
             // The round-end popup hides itself once registered; the manager shows it when a challenge is completed.
             OnRundEndChallengePopup popup = Build.Ui("RoundEndPopup", canvas.transform).AddComponent<OnRundEndChallengePopup>();
             popup.gameObject.AddComponent<Animation>();
+            popup.gameObject.AddComponent<ChallengeCompletedAnimationStages>();
             Label("CompletedChallengeLabel", popup.transform, "completed challenge");
             Build.Set(popup, "challengeDescription", Build.Text("CompletedChallengeDescription", popup.transform));
             Label("NewChallengeLabel", popup.transform, "new challenge");

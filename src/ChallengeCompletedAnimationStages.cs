@@ -1,9 +1,20 @@
+using UnityEngine;
+
 /// <summary>
-/// True while the challenge-complete sequence plays at the end of a run. The ChallengeManager
-/// sets it inside its "OnGameEnd" handler and clears it once every challenge view has hidden; the
-/// scene reload waits on it.
+/// Sits on the run-end challenge popup: IsActive is true while the popup shows, and false once it
+/// has hidden or gone. The scene reload waits on it.
 /// </summary>
-public static class ChallengeCompletedAnimationStages
+public class ChallengeCompletedAnimationStages : MonoBehaviour
 {
     public static bool IsActive;
+
+    void OnEnable()
+    {
+        IsActive = true;
+    }
+
+    void OnDisable()
+    {
+        IsActive = false;
+    }
 }

@@ -26,13 +26,16 @@ namespace Game.Tests
     public class JobTests
     {
         // What the stand-ins printed during this test (dialogs, store links, share sheets, leaderboards, ads).
-        static StringWriter printed;
+        internal static StringWriter printed;
 
         // Starts the game as the host does, after clearing what earlier tests left in process-wide statics, and
         // runs to the menu.
-        internal static void StartGame(bool autoPlay = false)
+        internal static void StartGame(bool autoPlay = false, string saveFolder = null)
         {
+            TestSupport.Set(NPBinding.UI, "<OpenDialog>k__BackingField", null);
             TestSupport.Fresh();
+            if (saveFolder != null) Engine.SetPersistentDataPath(saveFolder);
+            UnityEngine.Random.InitState(7);
             TestSupport.Set(typeof(SingletonClass<GameEventManager>), "instance", null);
             TestSupport.Set(typeof(SaveManager), "saveController", new EasySaveController());
             TestSupport.Set(typeof(SaveManager), "stopSaving", false);
@@ -52,34 +55,34 @@ namespace Game.Tests
             Engine.RunSeconds(6);
         }
 
-        static GameObject Find(string name)
+        internal static GameObject Find(string name)
         {
             return Engine.AllObjects().First(g => g.name == name);
         }
 
-        static string Shown(string name)
+        internal static string Shown(string name)
         {
-            return Find(name).GetComponent<Text>().text;
+            return Engine.AllObjects().Where(g => g.name == name).Select(g => g.GetComponent<Text>()).First(t => t != null).text;
         }
 
-        static int StatInt(string name)
+        internal static int StatInt(string name)
         {
             return StatManager.Instance.GetStatFromName(name).value.GetValue<int>();
         }
 
-        static void Tap()
+        internal static void Tap()
         {
             Engine.PressMouseButton(0);
             Engine.RunFrame();
         }
 
-        static void Press(KeyCode key)
+        internal static void Press(KeyCode key)
         {
             Engine.PressKey(key);
             Engine.RunFrame();
         }
 
-        static void Click(string name)
+        internal static void Click(string name)
         {
             Assert.True(Program.Click(name), name);
             Engine.RunFrame();
@@ -90,25 +93,190 @@ namespace Game.Tests
         {
             StartGame();
 
-            Assert.Equal(SceneManager.GetActiveScene().name, "Game");
+            Assert.Equal("Game", SceneManager.GetActiveScene().name);
             Assert.Equal(75, StatInt("TotalCurrency"));
-            Assert.Equal("75", Shown("MenuCurrency"));
+            Assert.Equal("75", Shown("Currency"));
             Assert.Equal(Version.CurrentVersion, SaveManager.Load<int>("FloorIsLava_VersionID"));
             Assert.True(Find("MainMenu").activeSelf);
         }
 
-        [Fact]
-        public void Probe()
+        // A run that taps every half second, the way a player hops from platform to platform.
+        internal static void TapFor(float seconds)
         {
-            StartGame();
-            Click("PlayButton");
-            for (int i = 0; i < 40; i++)
+            for (float t = 0; t < seconds; t += 0.5f)
             {
                 Tap();
                 Engine.RunSeconds(0.5f);
-                File.AppendAllText("/tmp/jt/p.txt", "\n" + PlayerController._.transform.position + " score " + ScoreController._.score + " hearts " + PlayerController._.hearts + " dead " + PlayerController._.dead + " grounded " + PlayerController._.grounded);
             }
-            File.AppendAllText("/tmp/jt/p.txt", "\n" + string.Join("\n", Engine.Exceptions.Select(e => e.ToString()).Take(3)));
+        }
+
+        // Runs until the game has reloaded its scene after the run ended (a new player), at most 20 s.
+        internal static void UntilReloaded()
+        {
+            PlayerController old = PlayerController._;
+            for (int i = 0; i < 1200 && PlayerController._ == old; i++) Engine.RunFrame();
+            Assert.NotSame(old, PlayerController._);
+            Engine.RunSeconds(1);
+        }
+
+        [Fact]
+        public void ARunJumpsScoresAndBuildsTheCourseAheadWhileClearingItBehind()
+        {
+            StartGame();
+            Click("PlayButton");
+            TapFor(8);
+
+            Transform player = PlayerController._.player;
+            GameObject[] platforms = Engine.AllObjects().Where(g => g.name.StartsWith("Platform") && g.name.EndsWith("(Clone)")).ToArray();
+            Assert.True(PlayerController._.started && !PlayerController._.dead);
+            Assert.True(ScoreController._.score > 3);
+            Assert.True(StatInt("Jumps") >= 10);
+            Assert.Equal(ScoreController._.score.ToString(), Shown("Score"));
+            Assert.Contains(platforms, g => g.transform.position.z > player.position.z + 20);
+            Assert.DoesNotContain(platforms, g => g.transform.position.z < player.position.z - 12);
+        }
+
+        [Fact]
+        public void LavaCostsAHeartAndKillsWhenNoneAreLeft()
+        {
+            StartGame();
+            Click("PlayButton");
+            for (int i = 0; i < 120 && LavaFloorController._.CurrentState != WorldCreator.levelState.Lava; i++) TapFor(0.5f);
+            int hearts = PlayerController._.hearts;
+            for (int i = 0; i < 600 && PlayerController._.hearts == hearts; i++) Engine.RunFrame();
+            Assert.Equal(hearts - 1, PlayerController._.hearts);
+            Assert.Equal((hearts - 1).ToString(), Shown("Hearts"));
+
+            for (int i = 0; i < 1200 && !PlayerController._.dead; i++) Engine.RunFrame();
+            Assert.True(PlayerController._.isDown);
+            Assert.Equal(0, PlayerController._.hearts);
+        }
+
+        [Fact]
+        public void TheEndOfARunSavesStatsShowsLastAndBestAndReloads()
+        {
+            StartGame();
+            Click("PlayButton");
+            TapFor(4);
+            UntilReloaded();
+
+            int score = StatInt("Score");
+            Assert.True(score > 0);
+            Assert.Equal(score, SaveManager.Load<int>("TopScoreValue"));
+            Assert.Equal(1, SaveManager.Load<int>("TotalRunsValue"));
+            Assert.Equal(1, SaveManager.Load<int>("RateRunCounter"));
+            Assert.True(Find("MainMenu").activeInHierarchy);
+            Assert.Equal(score.ToString(), Shown("LastScore"));
+            Assert.Equal(score.ToString(), Shown("BestScore"));
+            Assert.False(PlayerController._.started);
+        }
+
+        [Fact]
+        public void ReviveWaitsForTheRewardedAdAndEndsTheRunWhenTimeRunsOut()
+        {
+            StartGame();
+            Revive._.minScoreToShowRevive = 1;
+            Revive._.minimumPercentageOfHightscore = 0;
+            GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(1));
+
+            // Left alone, the player runs into the first platform and is left behind; the revive offer times out.
+            Click("PlayButton");
+            Engine.RunSeconds(4);
+            Assert.True(Find("RevivePanel").activeInHierarchy);
+            UntilReloaded();
+
+            Click("PlayButton");
+            Engine.RunSeconds(4);
+            Click("ReviveButton");
+            Engine.RunSeconds(1.5f);
+            Assert.False(Find("RevivePanel").activeInHierarchy);
+            Assert.False(PlayerController._.dead);
+            Assert.Equal(3, PlayerController._.hearts);
+            float z = PlayerController._.player.position.z;
+            TapFor(1);
+            Assert.True(PlayerController._.player.position.z > z + 1);
+        }
+
+        [Fact]
+        public void ACoinTouchedInARunIsCounted()
+        {
+            StartGame();
+            Click("PlayButton");
+            TapFor(2);
+            GameObject coin = Engine.AllObjects().First(g => g.name.StartsWith("Coin") && g.activeInHierarchy);
+            coin.transform.position = PlayerController._.player.position;
+            Engine.RunSeconds(1.5f);
+
+            Assert.Equal(76, StatInt("TotalCurrency"));
+            Assert.Equal(1, StatInt("Currency"));
+            Assert.Equal("76", Shown("Currency"));
+        }
+
+        // Buys tier 1 of a power-up, starts a run, has the manager spawn one and puts it in the player's way.
+        static Powerup MeetPowerup(int id)
+        {
+            StartGame();
+            PowerupManager.Instance.UnlockNextTier(id);
+            Click("PlayButton");
+            Engine.RunSeconds(0.5f);
+            PowerupManager.Instance.powerupActive = false;
+            for (int i = 0; i < 12; i++) PowerupManager.Instance.AddPowerupSpawnPlatformCount();
+            Powerup powerup = PowerupManager.Instance.GetReadyPowerup().GetComponent<Powerup>();
+            powerup.SetPosition(PlayerController._.player.position);
+            Engine.RunFrame();
+            Engine.RunFrame();
+            return powerup;
+        }
+
+        [Fact]
+        public void TheRocketFliesThePlayerOverPlatforms()
+        {
+            Assert.IsType<BoosterPowerup>(MeetPowerup(0));
+            Assert.True(PlayerController._.BoosterActive);
+            Assert.True(Find("Rocket").activeSelf);
+
+            Engine.RunSeconds(4);
+            Assert.False(PlayerController._.BoosterActive);
+            Assert.True(ScoreController._.score >= 5);
+            Assert.False(PlayerController._.dead);
+        }
+
+        [Fact]
+        public void TheBalloonLiftsThePlayerAndPops()
+        {
+            Assert.IsType<BalloonPowerup>(MeetPowerup(1));
+            Engine.RunSeconds(1.5f);
+            Assert.True(PlayerController._.BoosterActive);
+            Assert.True(PlayerController._.player.position.y > 1);
+
+            Engine.RunSeconds(4);
+            Assert.False(PlayerController._.BoosterActive);
+            Assert.True(ScoreController._.score >= 5);
+        }
+
+        [Fact]
+        public void TheCoinTrailLaysCoinsAhead()
+        {
+            Assert.IsType<CoinTrailPowerup>(MeetPowerup(2));
+            int coins = Engine.AllObjects().Count(g => g.name == "Coin(Clone)" && g.activeInHierarchy);
+            Engine.RunSeconds(1);
+
+            // Ten coins for tier 1, laid on the player's path, so the first are collected at once.
+            Assert.Equal(coins + 10, Engine.AllObjects().Count(g => g.name == "Coin(Clone)" && g.activeInHierarchy));
+            Assert.True(StatInt("TotalCurrency") > 75);
+        }
+
+        [Fact]
+        public void TheMultiplierDoublesTheScoreForItsTime()
+        {
+            Assert.IsType<ScoreMultiplierPowerup>(MeetPowerup(3));
+            Assert.True(PlayerController._.IsMultiplayerActive);
+            TapFor(3);
+            Assert.True(ScoreController._.platformsPassed > 0);
+            Assert.Equal(2 * ScoreController._.platformsPassed, ScoreController._.score);
+
+            TapFor(3);
+            Assert.False(PlayerController._.IsMultiplayerActive);
         }
     }
 }
