@@ -374,7 +374,7 @@ namespace GameHost
             currency.gameObject.AddComponent<NumbersUpdate>();
             currency.gameObject.AddComponent<UICurrencyIngame>();
 
-            Text warning = Build.Text("FloorIsLavaText", hud, "Floor is lava!");
+            Text warning = Build.Text("LavaWarningText", hud, "Lava!");
             warning.gameObject.SetActive(false);
             Build.Tween(warning.gameObject, "ShowWarningText", DOTweenAnimationType.Scale, Vector3.one * 1.2f, 0.5f);
             lava.floorIsLavaTextAnimation = warning.gameObject;

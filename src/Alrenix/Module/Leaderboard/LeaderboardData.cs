@@ -17,10 +17,7 @@ namespace Alrenix.Module.Leaderboard
         Statistic,
         Progress,
     }
-}
 
-namespace Alrenix.Module.Leaderboard
-{
     /// <summary>
     /// One game-services leaderboard, by its global ID. IsCreated is set once the local user has
     /// signed in and the board is in use, for the rest of the session.
