@@ -21,7 +21,6 @@ namespace GameHost
         {
             int save = Array.IndexOf(args, "--save");
             Engine.SetPersistentDataPath(Path.GetFullPath(save >= 0 && save + 1 < args.Length ? args[save + 1] : "save"));
-            Directory.CreateDirectory(Application.persistentDataPath);
             Scenes.Register(args.Contains("--autoplay"));
             SceneManager.LoadScene(0);
             Engine.RunFrame();
@@ -70,12 +69,13 @@ namespace GameHost
 
         static void Show()
         {
-            Console.WriteLine("screens: " + string.Join(", ", ScreenNames.Where(n => Engine.AllObjects().Any(g => g.name == n && g.activeInHierarchy))));
-            foreach (Text text in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))
+            GameObject[] active = Engine.AllObjects().Where(g => g.activeInHierarchy).ToArray();
+            Console.WriteLine("screens: " + string.Join(", ", ScreenNames.Where(n => active.Any(g => g.name == n))));
+            foreach (Text text in active.SelectMany(g => g.GetComponents<Text>()))
             {
                 if (text.text != "") Console.WriteLine("  " + text.name + ": " + text.text);
             }
-            foreach (Toggle toggle in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Toggle>()))
+            foreach (Toggle toggle in active.SelectMany(g => g.GetComponents<Toggle>()))
             {
                 Console.WriteLine("  " + toggle.name + ": " + (toggle.isOn ? "on" : "off"));
             }

@@ -49,7 +49,7 @@ namespace GameHost
             Build.Obj("Preload").AddComponent<PreloadScene>();
             Build.Obj("Version").AddComponent<Version>();
             Build.Obj("Camera").AddComponent<Camera>();
-            Build.Text("LoadingText", Build.Ui("Canvas", null).transform, "Loading...").gameObject.AddComponent<TextTranslate>();
+            Label("LoadingText", Build.Ui("Canvas", null).transform, "Loading...");
         }
 
         static void BuildGame()
@@ -269,7 +269,7 @@ namespace GameHost
             return player;
         }
 
-        // A floor tile: its ground is also the lava surface; its walls sink while the floor is lava.
+        // A floor tile: its ground is also the lava surface; its walls sink while the lava is up.
         static GameObject FloorTile()
         {
             GameObject tile = Build.Prefab("Floor");
@@ -381,8 +381,7 @@ namespace GameHost
             Build.Tween(Build.Text("MultiplierBadge", hud, "x2").gameObject, "multiplierScale", DOTweenAnimationType.Scale, Vector3.one * 1.3f, 0.3f);
 
             Tutorial tutorial = Build.Ui("Tutorial", hud).AddComponent<Tutorial>();
-            Text tap = Build.Text("TutorialText", tutorial.transform, "tap to jump");
-            tap.gameObject.AddComponent<TextTranslate>();
+            Text tap = Label("TutorialText", tutorial.transform, "tap to jump");
             tap.gameObject.SetActive(false);
             tutorial.inoutAnimation = Build.Tween(tap.gameObject, "", DOTweenAnimationType.Scale, Vector3.one, 0.3f);
         }

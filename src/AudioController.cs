@@ -58,8 +58,8 @@ public class AudioController : MonoBehaviour
         }
 
         // Nothing saved yet means sound and music are on.
-        sfxMute = SaveManager.Exists("MuteSFX") && SaveManager.Load<bool>("MuteSFX");
-        musicMute = SaveManager.Exists("MuteMusic") && SaveManager.Load<bool>("MuteMusic");
+        sfxMute = SaveManager.Load<bool>("MuteSFX");
+        musicMute = SaveManager.Load<bool>("MuteMusic");
         ApplyMute();
     }
 

@@ -31,7 +31,6 @@ public static class ES2
     {
         JObject data = Read();
         data[key] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
-        Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(FilePath, data.ToString(Formatting.Indented));
     }
 

@@ -304,16 +304,12 @@ namespace Alrenix.Framework
             float k = (1f - cos) / 3f;
             float s = (float)(Math.Sin(angle) / Math.Sqrt(3.0));
             return new Color(
-                Clamp01(colour.r * (cos + k) + colour.g * (k - s) + colour.b * (k + s)),
-                Clamp01(colour.r * (k + s) + colour.g * (cos + k) + colour.b * (k - s)),
-                Clamp01(colour.r * (k - s) + colour.g * (k + s) + colour.b * (cos + k)),
+                Mathf.Clamp01(colour.r * (cos + k) + colour.g * (k - s) + colour.b * (k + s)),
+                Mathf.Clamp01(colour.r * (k + s) + colour.g * (cos + k) + colour.b * (k - s)),
+                Mathf.Clamp01(colour.r * (k - s) + colour.g * (k + s) + colour.b * (cos + k)),
                 colour.a);
         }
 
-        private float Clamp01(float value)
-        {
-            return Math.Max(0f, Math.Min(1f, value));
-        }
         #endregion
     }
 }

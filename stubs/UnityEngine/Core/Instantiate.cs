@@ -83,10 +83,16 @@ namespace UnityStandIn
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || !Copyable(f.FieldType, engine)) continue;
-                    if (!engine && (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
+                    if (!engine && !IsSerialized(f)) continue;
                     f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
                 }
             }
+        }
+
+        // What Unity's serializer keeps: public or [SerializeField] fields that are not [NonSerialized].
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false);
         }
 
         // As Unity's serializer does for a new component or asset: null serialized fields of list, array and
@@ -97,8 +103,7 @@ namespace UnityStandIn
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (f.IsInitOnly || f.GetValue(o) != null || !Copyable(ft, false) || f.IsDefined(typeof(NonSerializedAttribute), false)
-                        || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    if (f.IsInitOnly || f.GetValue(o) != null || !Copyable(ft, false) || !IsSerialized(f)) continue;
                     if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || depth > 6) continue;
                     else if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)

@@ -17,7 +17,6 @@ namespace UnityEngine
             set { Component c = this as Component; if (c != null && c.m_GameObject != null) c.m_GameObject.m_Name = value; else m_Name = value; }
         }
 
-        public int GetInstanceID() { return m_Id; }
 
         static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
         public static implicit operator bool(Object exists) { return !IsNull(exists); }

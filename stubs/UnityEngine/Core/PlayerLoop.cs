@@ -15,8 +15,6 @@ namespace UnityStandIn
 
         public static bool QuitRequested { get; internal set; }
 
-        // Exceptions thrown by game code inside messages, coroutines and invokes; logged and skipped as Unity does.
-        public static readonly List<Exception> Exceptions = new List<Exception>();
 
         public static void RegisterScene(int index, string name, Action build) { s_Scenes.Add(new SceneEntry { index = index, name = name, build = build }); }
 
@@ -91,7 +89,7 @@ namespace UnityStandIn
         {
             foreach (GameObject go in s_Objects.ToArray()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear(); s_Assets.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
-            s_Colliders.Clear(); s_ToDestroy.Clear(); s_Scenes.Clear(); s_Resources.Clear(); Exceptions.Clear();
+            s_Colliders.Clear(); s_ToDestroy.Clear(); s_Scenes.Clear(); s_Resources.Clear();
             Physics.ResetPairs();
             SceneManager.ClearHandlers();
             s_PendingLoad = null; s_PendingOp = null; s_ActiveScene = new Scene();
@@ -197,7 +195,6 @@ namespace UnityStandIn
             catch (Exception e)
             {
                 if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                Exceptions.Add(e);
                 Console.Error.WriteLine(e);
             }
         }

@@ -20,9 +20,6 @@ namespace UnityEngine
         public static float time { get { return s_Time; } }
         public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float unscaledTime { get { return s_UnscaledTime; } }
-        public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
-        public static int frameCount { get { return s_FrameCount; } }
     }
 
     public enum KeyCode
@@ -41,7 +38,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return s_Down.Contains(KeyCode.Mouse0 + button); }
     }
 
     public static class Application
@@ -70,10 +66,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void Break() { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class PlayerPrefs
@@ -145,7 +139,7 @@ namespace UnityEngine
                 List<MemberInfo> l = new List<MemberInfo>();
                 for (Type t = type; t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType))
+                        if (Cloner.IsSerialized(f) && !f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType))
                             l.Add(f);
                 if (type.Assembly == typeof(Object).Assembly && type.IsValueType) l.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public));
                 return l;

@@ -20,23 +20,18 @@ namespace UnityEngine
     {
         private AudioClip m_Clip;
         private float m_Volume = 1f;
-        private float m_Pitch = 1f;
         private bool m_Loop;
         private bool m_Mute;
-        private bool m_PlayOnAwake = true;
         private bool m_Playing;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = System.Math.Clamp(value, 0f, 1f); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public bool isPlaying { get { return m_Playing; } }
 
         public void Play() { m_Playing = m_Clip != null; }
         public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
 
         // A one-shot overlaps the current clip and is not reported by isPlaying.
         public void PlayOneShot(AudioClip clip) { }

@@ -22,7 +22,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.RemoveAll(d => d.Equals(call)); }
 
         /// <summary>Runs the listeners present when the call starts, so a listener may add or remove others.</summary>
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.RemoveAll(d => d.Equals(call)); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 
         private Color m_Color = Color.white;
         private Material m_Material;
-        private bool m_RaycastTarget = true;
 
         /// <summary>The shared material a graphic uses while none of its own is set.</summary>
         public static Material defaultGraphicMaterial
@@ -19,7 +18,6 @@ namespace UnityEngine.UI
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
         public virtual Material material { get { return m_Material != null ? m_Material : defaultGraphicMaterial; } set { m_Material = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         // Fades only the drawn alpha (not color), and nothing is drawn here.
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
@@ -30,10 +28,8 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         private string m_Text = "";
-        private int m_FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Image : MaskableGraphic
