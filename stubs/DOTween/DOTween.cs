@@ -6,22 +6,21 @@ namespace DG.Tweening
     {
         public static void Restart(object id, bool includeDelay = true, float changeDelayTo = -1)
         {
-            foreach (DOTweenAnimation a in DOTweenAnimation.Live.ToArray())
-            {
-                if (a != null && Equals(a.id, id))
-                {
-                    a.Restart(includeDelay, changeDelayTo);
-                }
-            }
+            ForId(id, a => a.Restart(includeDelay, changeDelayTo));
         }
 
         public static void PlayBackwards(object id)
+        {
+            ForId(id, a => a.DOPlayBackwards());
+        }
+
+        static void ForId(object id, System.Action<DOTweenAnimation> action)
         {
             foreach (DOTweenAnimation a in DOTweenAnimation.Live.ToArray())
             {
                 if (a != null && Equals(a.id, id))
                 {
-                    a.DOPlayBackwards();
+                    action(a);
                 }
             }
         }

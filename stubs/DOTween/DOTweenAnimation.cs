@@ -85,12 +85,8 @@ namespace DG.Tweening
 
         public void DORestart(bool fromHere = false)
         {
-            Capture();
-            time = 0;
-            delayLeft = delay;
-            backwards = false;
+            DORewind();
             playing = true;
-            Apply();
         }
 
         public void DORestartById(string id)

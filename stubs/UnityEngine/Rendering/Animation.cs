@@ -11,13 +11,6 @@ namespace UnityEngine
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
 
-        public bool GetBool(string name)
-        {
-            bool value;
-            m_Bools.TryGetValue(name, out value);
-            return value;
-        }
-
         public void SetBool(string name, bool value) { m_Bools[name] = value; }
 
         public void Play(string stateName) { m_State = stateName; }

@@ -20,7 +20,7 @@ namespace Alrenix.Module.Challenge
         /// <summary>
         /// Null once every challenge is complete.
         /// </summary>
-        public IChallengeModel GetCurrentModel()
+        public ChallengeModel GetCurrentModel()
         {
             return currentModel;
         }

@@ -81,19 +81,19 @@ namespace Alrenix.Module.Challenge
 
         public bool ExactChallengeIsCurrentlyComplete()
         {
-            ChallengeModel model = challengeController.GetCurrentModel() as ChallengeModel;
+            ChallengeModel model = challengeController.GetCurrentModel();
             return model != null && model.GetChallengeData().exact && model.IsCurrentlyComplete();
         }
 
         public bool ChallengeIsCurrentlyComplete()
         {
-            ChallengeModel model = challengeController.GetCurrentModel() as ChallengeModel;
+            ChallengeModel model = challengeController.GetCurrentModel();
             return model != null && model.IsCurrentlyComplete();
         }
 
         public bool ChallengeIsCompletable()
         {
-            ChallengeModel model = challengeController.GetCurrentModel() as ChallengeModel;
+            ChallengeModel model = challengeController.GetCurrentModel();
             return model != null && model.IsCompletable();
         }
 
@@ -133,7 +133,7 @@ namespace Alrenix.Module.Challenge
 
         private void UpdateView(ChallengeView view, bool instant)
         {
-            ChallengeModel model = challengeController.GetCurrentModel() as ChallengeModel;
+            ChallengeModel model = challengeController.GetCurrentModel();
             if (model == null)
             {
                 view.ShowAllChallengesComplete();
@@ -164,7 +164,7 @@ namespace Alrenix.Module.Challenge
         /// </summary>
         private void OnGameEnd(object sender, GameEventArgs args)
         {
-            ChallengeModel model = challengeController.GetCurrentModel() as ChallengeModel;
+            ChallengeModel model = challengeController.GetCurrentModel();
             if (model != null && model.IsCompleted())
             {
                 // Showing the popup sets ChallengeCompletedAnimationStages.IsActive at once, which
