@@ -33,7 +33,7 @@ namespace GameHost
                 switch (words[0])
                 {
                     case "": break;
-                    case "quit": return 0;
+                    case "quit": Application.Quit(); break;
                     case "wait": Engine.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "tap": Engine.PressMouseButton(0); Engine.RunFrame(); break;
                     case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.RunFrame(); break;
@@ -43,6 +43,7 @@ namespace GameHost
                     default: Console.WriteLine("commands: wait S, tap, key NAME, click NAME, answer LABEL, show, quit"); break;
                 }
             }
+            Engine.Quit();
             return 0;
         }
 

@@ -190,6 +190,11 @@ namespace Game.Tests
         public void EscapeAsksToQuitAndYesQuits()
         {
             StartGame();
+            Click("PowerupButton");
+            Engine.RunSeconds(1);
+            Click("BuyButton");
+            Click("PowerupBackButton");
+            Engine.RunSeconds(2);
             Press(KeyCode.Escape);
             Assert.True(NPBinding.UI.Answer("No"));
             Engine.RunFrame();
@@ -199,6 +204,11 @@ namespace Game.Tests
             Assert.Equal("Quit Game?", NPBinding.UI.OpenDialog.Title);
             Assert.True(NPBinding.UI.Answer("Yes"));
             Assert.True(Engine.QuitRequested);
+
+            // The host quits the engine on the game's Application.Quit; the spent coins are saved then.
+            Engine.Quit();
+            Assert.Equal(25, SaveManager.Load<int>("TotalCurrencyValue"));
+            Assert.Equal(1, SaveManager.Load<int>("PowerupTier0"));
         }
 
         [Fact]

@@ -83,6 +83,14 @@ namespace UnityStandIn
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
+        // Quits as Unity does: OnApplicationQuit to the live behaviours, then every live object destroyed (OnDisable, OnDestroy).
+        public static void Quit()
+        {
+            foreach (Component c in s_Behaviours.ToArray()) if (c.m_Live && !c.m_Destroyed) Send(c, "OnApplicationQuit");
+            foreach (GameObject go in AllObjects()) if (go.m_Transform.m_Parent == null) DestroyNow(go);
+            QuitRequested = true;
+        }
+
         // Destroys every game object at once and forgets all registrations and assets (which stay usable but are no
         // longer found), so a test can start over.
         public static void Reset()
