@@ -227,7 +227,7 @@ namespace GameHost
 
             // The round-end popup hides itself once registered; the manager shows it when a challenge is completed.
             OnRundEndChallengePopup popup = Build.Ui("RoundEndPopup", canvas.transform).AddComponent<OnRundEndChallengePopup>();
-            popup.gameObject.AddComponent<Animation>();
+            popup.gameObject.AddComponent<Animation>().clip = new AnimationClip { length = 2f };
             popup.gameObject.AddComponent<ChallengeCompletedAnimationStages>();
             Label("CompletedChallengeLabel", popup.transform, "completed challenge");
             Build.Set(popup, "challengeDescription", Build.Text("CompletedChallengeDescription", popup.transform));

@@ -71,6 +71,21 @@ namespace Game.Tests
             Assert.True(jumps > 0);
             Assert.Equal(jumps, ChallengeManager.Instance.challengeController.GetCurrentModel().GetProgress());
             TapFor(6);
+
+            // The run-end popup shows the completed and the new challenge for its clip; the reload waits for it to hide.
+            GameObject popup = Find("RoundEndPopup");
+            PlayerController player = PlayerController._;
+            for (int i = 0; i < 1200 && !popup.activeSelf; i++) Engine.RunFrame();
+            Assert.True(popup.activeSelf);
+            Assert.Equal("Jump 10 times in one run", Shown("CompletedChallengeDescription"));
+            Assert.Equal("Collect 2 hearts", Shown("NewChallengeDescription"));
+            float shown = Time.time;
+            for (int i = 0; i < 600 && popup.activeSelf; i++)
+            {
+                Assert.Same(player, PlayerController._);
+                Engine.RunFrame();
+            }
+            Assert.True(Time.time - shown >= 1.99f);
             UntilReloaded();
 
             Assert.Equal(2, ChallengeManager.Instance.GetChallengeNumber());

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator and legacy Animation: parameters and states are kept, nothing moves.
+// Stand-in for Unity's Animator and legacy Animation: parameters and states are kept, a clip only takes its time, nothing moves.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,9 +16,21 @@ namespace UnityEngine
         public void Play(string stateName) { m_State = stateName; }
     }
 
+    // Plays its clip for the clip's length in game time when enabled, if it plays automatically; moves nothing.
     public sealed class Animation : Behaviour
     {
-        // No clip ever runs here, so the animation is never playing.
-        public bool isPlaying { get { return false; } }
+        private float m_End = float.NegativeInfinity;
+
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public bool isPlaying { get { return Time.time < m_End; } }
+
+        void OnEnable() { if (playAutomatically && clip != null) m_End = Time.time + clip.length; }
+        void OnDisable() { m_End = float.NegativeInfinity; }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
     }
 }
