@@ -47,23 +47,34 @@ namespace GameHost
             return 0;
         }
 
-        // Presses the active, interactable button or toggle on the object of that name.
+        // Presses the active, interactable button or toggle on the object of that name, or else the one nearest
+        // above an active Text that shows that name (a cell that shows a character's name, say).
         public static bool Click(string name)
         {
-            foreach (GameObject go in Engine.AllObjects().Where(g => g.name == name && g.activeInHierarchy))
+            GameObject[] active = Engine.AllObjects().Where(g => g.activeInHierarchy).ToArray();
+            if (active.Where(g => g.name == name).Any(Press)) return true;
+            foreach (Text text in active.SelectMany(g => g.GetComponents<Text>()).Where(t => t.text == name))
             {
-                Button button = go.GetComponent<Button>();
-                if (button != null && button.enabled && button.interactable)
-                {
-                    button.onClick.Invoke();
-                    return true;
-                }
-                Toggle toggle = go.GetComponent<Toggle>();
-                if (toggle != null && toggle.enabled && toggle.interactable)
-                {
-                    toggle.isOn = !toggle.isOn;
-                    return true;
-                }
+                Transform holder = text.transform;
+                while (holder != null && holder.GetComponent<Selectable>() == null) holder = holder.parent;
+                if (holder != null && Press(holder.gameObject)) return true;
+            }
+            return false;
+        }
+
+        static bool Press(GameObject go)
+        {
+            Button button = go.GetComponent<Button>();
+            if (button != null && button.enabled && button.interactable)
+            {
+                button.onClick.Invoke();
+                return true;
+            }
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null && toggle.enabled && toggle.interactable)
+            {
+                toggle.isOn = !toggle.isOn;
+                return true;
             }
             return false;
         }

@@ -142,24 +142,34 @@ public class SettingsMenu : MonoBehaviour
 
     IEnumerator OpenFacebookPage()
     {
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? facebookPageIOS : facebookPageAndroid);
         //Wait some seconds.
         yield return new WaitForSeconds(0.3f);
 
-        // If the app was paused during the wait, the flag is reset.
+        // If the app was paused during the wait, the facebook app opened and the flag is reset; else the browser opens.
         if (leftApp)
         {
             leftApp = false;
+        }
+        else
+        {
+            Application.OpenURL(facebookURL);
         }
     }
 
     IEnumerator OpenTwitterPage()
     {
+        Application.OpenURL(twitterPage);
         //Wait some seconds.
         yield return new WaitForSeconds(1f);
 
         if (leftApp)
         {
             leftApp = false;
+        }
+        else
+        {
+            Application.OpenURL(twitterURL);
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the VoxelBusters game services: signs the local user in at once and keeps reported
-// scores in memory; showing a leaderboard prints its scores.
+// Stand-in for the VoxelBusters game services: signs the local user in at once and keeps the best
+// reported score of each board in memory; showing a leaderboard prints it.
 using System;
 using System.Collections.Generic;
 
@@ -23,31 +23,26 @@ namespace VoxelBusters.NativePlugins
     public class GameServices
     {
         public readonly LocalUser LocalUser = new LocalUser();
-        readonly Dictionary<string, List<long>> scores = new Dictionary<string, List<long>>();
+        // Only the local player plays here, so each board keeps that player's best reported score.
+        readonly Dictionary<string, long> best = new Dictionary<string, long>();
 
         public void ReportScoreWithGlobalID(string leaderboardId, long score, Action<bool, string> onCompletion)
         {
-            if (!scores.ContainsKey(leaderboardId))
+            long old;
+            if (!best.TryGetValue(leaderboardId, out old) || score > old)
             {
-                scores[leaderboardId] = new List<long>();
+                best[leaderboardId] = score;
             }
-            scores[leaderboardId].Add(score);
             if (onCompletion != null)
             {
                 onCompletion(true, null);
             }
         }
 
-        public long[] GetScores(string leaderboardId)
-        {
-            return scores.ContainsKey(leaderboardId) ? scores[leaderboardId].ToArray() : new long[0];
-        }
-
         public void ShowLeaderboardUIWithGlobalID(string leaderboardId, Action<string> onCompletion)
         {
-            List<long> sorted = new List<long>(GetScores(leaderboardId));
-            sorted.Sort((a, b) => b.CompareTo(a));
-            Console.WriteLine("[Leaderboard] " + leaderboardId + ": " + string.Join(", ", sorted));
+            long score;
+            Console.WriteLine("[Leaderboard] " + leaderboardId + ": " + (best.TryGetValue(leaderboardId, out score) ? score.ToString() : "no scores"));
             if (onCompletion != null)
             {
                 onCompletion(null);

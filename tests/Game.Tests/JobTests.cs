@@ -33,6 +33,7 @@ namespace Game.Tests
         internal static void StartGame(bool autoPlay = false, string saveFolder = null)
         {
             TestSupport.Set(NPBinding.UI, "<OpenDialog>k__BackingField", null);
+            TestSupport.Set(NPBinding.GameServices, "best", new Dictionary<string, long>());
             TestSupport.Fresh();
             if (saveFolder != null) Engine.SetPersistentDataPath(saveFolder);
             UnityEngine.Random.InitState(7);

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Alrenix.Framework.Events;
@@ -52,12 +53,19 @@ namespace Game.Tests
             Assert.Equal(150, CharacterManager.Instance.CharacterBuyCost);
             Assert.Equal("150", Shown("CharacterPriceText"));
 
-            Engine.AllObjects().Select(g => g.GetComponent<CharacterPanelItem>()).First(p => p != null && p.item == unlocked).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            // A cell is pressed by the name it shows; the run after the reload uses the chosen model.
+            Click("Runner");
+            Engine.RunSeconds(1);
+            Assert.Equal("Runner", CharacterSelect._.SelectedCharacter.Name);
+            Click(unlocked.Name);
+            Engine.RunSeconds(1);
             Click("CharacterBackButton");
             Engine.RunSeconds(1);
-            UnityEngine.SceneManagement.SceneManager.LoadScene(1);
-            Engine.RunSeconds(1);
+            Click("PlayButton");
+            UntilReloaded();
             Assert.Same(unlocked, CharacterSelect._.SelectedCharacter);
+            Assert.Equal(unlocked.ID, ES2.Load<int>("currentCharacterKey"));
+            Assert.Equal("Model" + unlocked.Name + "(Clone)", PlayerController._.name);
         }
 
         [Fact]
@@ -118,8 +126,14 @@ namespace Game.Tests
             Click("SettingsButton");
             Click("SoundToggle");
             Click("RateButton");
+            Click("LikeButton");
+            Click("FollowButton");
+            Engine.RunSeconds(1.1f);
             Assert.True(AudioController._.sfxSource.mute);
             Assert.Contains("[Store] open store page of com.company.game", printed.ToString());
+            // No app took over during the wait, so each page opens in the browser after its app page.
+            SettingsMenu settings = Find("Settings").GetComponent<SettingsMenu>();
+            Assert.Contains(string.Join(Environment.NewLine, "[URL] open " + settings.facebookPageAndroid, "[URL] open " + settings.twitterPage, "[URL] open " + settings.facebookURL, "[URL] open " + settings.twitterURL), printed.ToString());
             Press(KeyCode.Escape);
             Engine.RunSeconds(1);
             Assert.False(Find("Settings").activeSelf);
@@ -196,9 +210,11 @@ namespace Game.Tests
             StartGame();
             GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(12));
             Click("LeaderboardButton");
+            Click("LeaderboardButton");
 
-            Assert.Equal(12, NPBinding.GameServices.GetScores("best_score").Last());
-            Assert.Contains("[Leaderboard] best_score: 12", printed.ToString());
+            // The player has one entry, the best score, however often it was reported.
+            string[] shown = printed.ToString().Split('\n').Where(l => l.StartsWith("[Leaderboard]")).ToArray();
+            Assert.Equal(new[] { "[Leaderboard] best_score: 12", "[Leaderboard] best_score: 12" }, shown);
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's runtime services: Time, Input, Application, Screen, Debug, PlayerPrefs (a JSON file), Resources, JsonUtility.
+// Stand-in for Unity's runtime services: Time, Input, Application (OpenURL prints the URL), Screen, Debug, PlayerPrefs (a JSON file), Resources, JsonUtility.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,8 +46,12 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath { get { Directory.CreateDirectory(s_DataPath); return s_DataPath; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static void Quit() { Engine.QuitRequested = true; }
+        public static void OpenURL(string url) { Console.WriteLine("[URL] open " + url); }
     }
+
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Screen
     {
