@@ -1,6 +1,7 @@
 using System;
 using Alrenix.Framework;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityStandIn;
 using Xunit;
 
@@ -113,6 +114,98 @@ namespace Game.Tests
             Engine.RunSeconds(1f);
 
             Assert.Equal(0f, go.transform.position.y);
+        }
+
+        [Fact]
+        public void AStartDelayIsWaitedInGameTime()
+        {
+            AlrenixAnimator animator = Add(new GameObject("Late"), AnimationType.Scale, 0.1f, w =>
+            {
+                w.scale = new Vector3(3, 3, 3);
+                w.startDelay = 1f;
+            });
+
+            animator.DoAnimate();
+            Engine.RunSeconds(0.95f);
+            Assert.Equal(1f, X(animator));
+            Engine.RunSeconds(0.3f);
+            Assert.Equal(3f, X(animator));
+        }
+
+        // A multi animator on source that scales each object it is given to 3 (or pushes it, for Force).
+        static AlrenixMultiAnimator Multi(AnimationType type, AnimationPositionType positionType = AnimationPositionType.None)
+        {
+            GameObject source = new GameObject("Source");
+            AlrenixMultiAnimator multi = source.AddComponent<AlrenixMultiAnimator>();
+            multi.animator = Add(source, type, 0.2f, w =>
+            {
+                w.scale = new Vector3(3, 3, 3);
+                w.animationPositionType = positionType;
+                w.position = new Vector3(0, 0, 4);
+            });
+            return multi;
+        }
+
+        [Fact]
+        public void AnActivatorForwardsTheStartAndFinishOfEveryPlay()
+        {
+            GameObject target = new GameObject("Target");
+            target.SetActive(false);
+            AlrenixAnimationActivator activator = target.AddComponent<AlrenixAnimationActivator>();
+            activator.multiAnimations = new[] { Multi(AnimationType.Scale) };
+            int started = 0;
+            activator.OnStarted.AddListener(() => started++);
+            activator.OnFinished.AddListener(() => finished++);
+            target.SetActive(true);
+            Engine.RunFrame();
+
+            activator.DoAnimate();
+            Engine.RunSeconds(0.4f);
+            activator.DoAnimateBackwards();
+            Engine.RunSeconds(0.4f);
+
+            Assert.Equal(1f, target.transform.localScale.x);
+            Assert.Equal(2, started);
+            Assert.Equal(2, finished);
+        }
+
+        [Fact]
+        public void StoppingAnotherObjectsForcedMoveStopsThatObject()
+        {
+            AlrenixMultiAnimator multi = Multi(AnimationType.Position, AnimationPositionType.Force);
+            GameObject box = new GameObject("Box");
+            box.AddComponent<Rigidbody>();
+
+            multi.Animate(box);
+            Engine.RunSeconds(0.1f);
+            multi.StopAnimating(box);
+            float z = box.transform.position.z;
+            Engine.RunSeconds(0.3f);
+
+            Assert.InRange(z, 0.5f, 3.5f);
+            Assert.Equal(z, box.transform.position.z);
+        }
+
+        [Fact]
+        public void TriggersEnabledRightAfterADisableKeepTheirAnimation()
+        {
+            AlrenixMultiAnimator multi = Multi(AnimationType.Scale);
+            multi.gameObject.name = "Pulse";
+            GameObject button = new GameObject("Button");
+            LoadAnimationRuntimeEventTrigger trigger = button.AddComponent<LoadAnimationRuntimeEventTrigger>();
+            trigger.eventTrigger = button.AddComponent<EventTrigger>();
+            trigger.types = new[] { EventTriggerType.PointerClick };
+            trigger.animationStrings = new[] { "Pulse" };
+            trigger.Enable();
+
+            trigger.Disable();
+            Engine.RunFrame();
+            trigger.Enable();
+            Engine.RunSeconds(0.2f);
+            trigger.eventTrigger.triggers[0].callback.Invoke(null);
+            Engine.RunSeconds(0.4f);
+
+            Assert.Equal(3f, button.transform.localScale.x);
         }
     }
 }

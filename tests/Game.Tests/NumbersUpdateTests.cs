@@ -93,6 +93,14 @@ namespace Game.Tests
 
             Assert.Equal(90f, badge.transform.localEulerAngles.z, 3);
             Assert.False(label.gameObject.activeSelf);
+
+            // A new number while the last one is still counting waits for that count's end
+            // animation, then counts on from where the display stood.
+            counter.SetNumber(100);
+            Engine.RunSeconds(1.3f);
+            counter.SetNumber(200);
+            Engine.RunSeconds(6f);
+            Assert.Equal("$200", text.text);
         }
     }
 }

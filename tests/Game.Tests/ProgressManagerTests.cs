@@ -51,6 +51,24 @@ namespace Game.Tests
             Assert.Equal(200f / 3f, manager.ProgressPercentage, 3);
         }
 
+        [Fact]
+        public void AFewPercentInAllShowAndSendTheFourPercentMinimum()
+        {
+            TestSupport.Fresh();
+            ProgressManager manager = TestSupport.Make<ProgressManager>();
+            object[] heard = null;
+            System.EventHandler<GameEventArgs> listener = (s, a) => heard = a.GetArgs();
+            GameEventManager.Instance.Subscribe(ProgressManager.ProgressUpdate, listener);
+            Item("Few", 1, 50, 0);
+
+            Engine.RunFrame();
+            Engine.RunFrame();
+            GameEventManager.Instance.Unsubscribe(ProgressManager.ProgressUpdate, listener);
+
+            Assert.Equal(4f, manager.ProgressPercentage, 3);
+            Assert.Equal(new object[] { 40, 1000 }, heard);
+        }
+
         static FixedProgress Item(string id, int divident, int divisor, int priority)
         {
             return TestSupport.Make<FixedProgress>(p =>

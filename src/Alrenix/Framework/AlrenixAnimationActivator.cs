@@ -44,9 +44,9 @@ namespace Alrenix.Framework
         AlrenixAnimationWrapper[] tempLerps;
 
         /// <summary>
-        /// Listeners attach to the wrappers in tempLerps from OnEnable, which runs before Start.
-        /// Those entries are still null, so null checks guard each one. Wrappers created by later
-        /// DoAnimate calls get no listeners.
+        /// Listeners attach to the wrappers in tempLerps, filled by OnEnable, which runs before
+        /// Start. Each multi animator keeps one wrapper for this object, so the wrappers of later
+        /// calls are the same ones and keep their listeners.
         /// </summary>
         private void Start()
         {
@@ -71,10 +71,12 @@ namespace Alrenix.Framework
 
         private void OnEnable()
         {
-            // Recreated on every enable, which drops wrappers from earlier calls.
+            // Recreated on every enable and filled with this object's wrapper from each multi
+            // animator.
             tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
+                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 // If both flags are set, forward runs first and backwards right after it.
                 if (OnEnabledForward)
                     multiAnimations[i].Animate(gameObject);

@@ -435,14 +435,12 @@ namespace Alrenix.Framework
 
         private IEnumerator LerpWithDelay(bool isBackwards, AlrenixAnimationWrapper wrapper, float overrideDelay)
         {
-            float curDelay = 0.0f;
+            float startTime = Time.time;
 
-            while (curDelay < overrideDelay)
+            while (Time.time - startTime < overrideDelay)
             {
-                // The delay grows by fixedDeltaTime per tick while each tick waits about 0.01 s,
-                // so the real wait depends on the physics step rather than being exactly
-                // overrideDelay seconds.
-                curDelay += Time.fixedDeltaTime;
+                // Each tick waits about 0.01 s; the delay is measured in game time, so the real
+                // wait is overrideDelay seconds whatever the frame rate or physics step.
                 yield return waitForSeconds;
             }
             StartAnimating(isBackwards, wrapper);
@@ -594,23 +592,23 @@ namespace Alrenix.Framework
         }
 
         /// <summary>
-        /// isDone and the rigidbody stop always act on this animator's own wrapper, even when a
-        /// different wrapper is passed. Only the coroutine list follows the argument.
+        /// Stops the given wrapper, or this animator's own wrapper when none is passed.
         /// </summary>
         public bool StopAnimation(AlrenixAnimationWrapper wrapper = null)
         {
-            animationWrapper.isDone = true;
+            if (wrapper == null) wrapper = animationWrapper;
+            wrapper.isDone = true;
             if (wrapper != null)
                 StopCoroutines(wrapper.currentLerps);
             else
                 StopCoroutines(animationWrapper.currentLerps);
             
-            if (animationWrapper.animationType.Equals(AnimationType.Position))
+            if (wrapper.animationType.Equals(AnimationType.Position))
             {
-                if (animationWrapper.animationPositionType.Equals(AnimationPositionType.Force))
+                if (wrapper.animationPositionType.Equals(AnimationPositionType.Force))
                 {
                     //Stop Force
-                    animationWrapper.rigid.velocity = new Vector3(0, 0, 0);
+                    wrapper.rigid.velocity = new Vector3(0, 0, 0);
                 }
             }
             return true;

@@ -23,7 +23,6 @@ namespace Alrenix.Framework
         private void OnDisable()
         {
             CancelInvoke("Disable");
-            gameObject.SetActive(false);
         }
 
         void Disable()

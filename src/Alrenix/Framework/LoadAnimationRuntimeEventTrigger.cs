@@ -67,7 +67,9 @@ namespace Alrenix.Framework
 
         public void Enable()
         {
-            // Clears listeners and entries before Awake rebuilds them, so entries are not doubled.
+            // A pending Disable is cancelled so it cannot remove the rebuilt listeners. Clears
+            // listeners and entries before Awake rebuilds them, so entries are not doubled.
+            StopAllCoroutines();
             DoDisable();
             eventTrigger.triggers.Clear();
             Awake();

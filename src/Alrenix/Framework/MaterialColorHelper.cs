@@ -51,7 +51,7 @@ public static class MaterialColorHelper
 	{
         if(materialId == "_Color")
         {
-            return Color.black;
+            return mat.color;
         }
 
         // A clear colour counts as unset and falls back to black.
@@ -65,7 +65,7 @@ public static class MaterialColorHelper
 
 	public static void SetColor(Material mat, Color colour, string materialId)
 	{
-
+		mat.SetColor(materialId, colour);
 	}
 }
 }

@@ -19,10 +19,10 @@ namespace Alrenix.Framework
         public void Spawn(GameObject posToSpawn)
         {
             // The manager adds pools over several frames, so the lookup done in Start may find
-            // nothing and is retried on the first spawn.
+            // nothing; the first spawn then takes the pool from the manager's children by name.
             if(particlePool == null)
             {
-                particlePool = Singleton<ParticlePoolManager>.Instance.GetParticlePool(particleName);
+                particlePool = Singleton<ParticlePoolManager>.Instance.transform.Find(particleName).GetComponent<ObjectPool>();
             }
             particlePool.SpawnObjectAt(posToSpawn);
         }

@@ -118,11 +118,11 @@ namespace Alrenix.Framework.Interface
                     }
                 }
 			}
-            else if(animationObject != null && animationBusy == true && closeTimer == 0f)
+            if(animationObject != null && animationBusy == true && closeTimer == 0f)
             {
-                // Reached once counting ends and the coroutine has set animationBusy. closeTimer
-                // is 0 only before the end animation starts, so it plays once. animationEnd must
-                // match an animator found in Start.
+                // Reached once counting ends and the coroutine has set animationBusy, also while a
+                // later SetNumber holds the timer. closeTimer is 0 only before the end animation
+                // starts, so it plays once. animationEnd must match an animator found in Start.
                 animationEndAnim.DoAnimate();
                 closeTimer = animationEndAnim.TotalDuration(true);
                 if (numberIncreaseDisplay != null)

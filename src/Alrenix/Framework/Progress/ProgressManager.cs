@@ -110,7 +110,7 @@ namespace Alrenix.Framework.Progress
             // always do 4%
             if(ProgressPercentage < 4.05f)
             {
-                ProgressPercentage = 0.04f;
+                ProgressPercentage = 4f;
             }
 
 

@@ -256,6 +256,8 @@ namespace Alrenix.Framework.Progress
 		void OnMenuOpen()
         {
             Debug.Log("打开进度界面===============");
+            // A close still pending from an earlier CloseMenu must not hide the reopened screen.
+            CancelInvoke();
             AdsManagerInfo.Instance.AddInsertScreenAds(() => { });
             AdsManagerInfo.Instance.PlayAdsVideo(() => { }, "auto");
             menuScreen.SetActive(true);
