@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Alrenix.Framework.Events;
+using Alrenix.Framework.Events.Logging;
+using UnityStandIn;
 using Xunit;
 
 namespace Game.Tests
@@ -99,18 +101,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void UnsubscribingTheLastHandlerRemovesTheEventWithItsPrioritySubscribers()
+        public void UnsubscribingTheLastPlainHandlerKeepsThePrioritySubscribersAndTheLastOfAllRemovesTheEvent()
         {
             EventHandler<GameEventArgs> plain = Record("plain");
+            EventHandler<GameEventArgs> prio = Record("prio");
             events.Subscribe(name, plain);
-            events.SubscribeWithPriority(name, Record("prio"), 1);
+            events.SubscribeWithPriority(name, prio, 1);
 
             Assert.True(events.Unsubscribe(name, plain));
-            Assert.False(events.DequeueAll(name));
             events.NotifyWithPriority(name, new GameEventArgs(0));
             events.Notify(name, new GameEventArgs(0));
+            Assert.Equal(new object[] { "prio0" }, heard);
 
-            Assert.Empty(heard);
+            events.UnsubscribeWithPriority(name, prio);
+            Assert.False(events.DequeueAll(name));
         }
 
         [Fact]
@@ -126,11 +130,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void UnsubscribeWithPriorityRemovesOneEntryAndTheEventWithTheLast()
+        public void UnsubscribeWithPriorityRemovesOneEntryAndTheLastKeepsPlainHandlersAndQueuedArgs()
         {
             EventHandler<GameEventArgs> prio = Record("p");
             events.SubscribeWithPriority(name, prio, 1);
             events.SubscribeWithPriority(name, prio, 2);
+            events.Subscribe(name, Record("plain"));
             events.Enqueue(name, new GameEventArgs(1));
 
             events.UnsubscribeWithPriority(name, prio);
@@ -138,7 +143,33 @@ namespace Game.Tests
             Assert.Equal(new object[] { "p0" }, heard);
 
             events.UnsubscribeWithPriority(name, prio);
-            Assert.Null(events.PeekFirst(name));
+            Assert.Equal(1, events.PeekFirst(name).GetArg(0));
+            events.Notify(name, new GameEventArgs(2));
+            Assert.Equal(new object[] { "p0", "plain2" }, heard);
+        }
+
+        [Fact]
+        public void TheDebugLoggerLetsQueueOperationsRunOnAnEmptyQueue()
+        {
+            TestSupport.Fresh();
+            DebugEventLogger logger = TestSupport.Make<DebugEventLogger>();
+            Engine.RunFrame();
+            try
+            {
+                events.Subscribe(name, Record(""));
+
+                Assert.True(events.DequeueFirst(name));
+                Assert.Null(events.PeekFirst(name));
+                Assert.Null(events.PeekLast(name));
+                Assert.True(events.DequeueLast(name));
+                events.Enqueue(name, new GameEventArgs(1));
+                events.DequeueFirst(name);
+                Assert.Equal(new object[] { "1" }, heard);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(logger.gameObject);
+            }
         }
     }
 }

@@ -41,5 +41,16 @@ namespace Game.Tests
             Assert.Equal(0, PriceManager.GetPrice(id, "NoSuchCollection"));
             Assert.Equal(0, PriceManager.GetPrice(TestSupport.Unique("Missing")));
         }
+
+        [Fact]
+        public void APriceWithNoItemSetLeavesLookupsWorking()
+        {
+            TestSupport.Fresh();
+            string id = TestSupport.Unique("Item");
+            TestSupport.Make<Price>();
+            TestSupport.Make<Price>(p => p.priceItem = NewPriceItem(TestSupport.Unique("Shop"), (id, 7)));
+
+            Assert.Equal(7, PriceManager.GetPrice(id));
+        }
     }
 }

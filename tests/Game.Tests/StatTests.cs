@@ -156,6 +156,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ReloadedStatsHandleEachEventOnceAndACurrentStatPaysWhatItSpends()
+        {
+            Stat wallet = NewStat(TestSupport.Unique("Wallet"), StatType.Current, VT.Int);
+            StatManager manager = NewStatManager("none", wallet);
+            manager.LoadAllStats();
+
+            GameEventManager.Instance.Notify(wallet.GetStatEvent(), new GameEventArgs(50));
+            Assert.Equal(50, wallet.value.GetValue<int>());
+            Assert.True(wallet.TrySpendCurrency(30));
+            Assert.Equal(20, wallet.value.GetValue<int>());
+        }
+
+        [Fact]
         public void ManagerSavesOnDestroyAndLoadsTypedValues()
         {
             string name = TestSupport.Unique("Coins");
@@ -221,6 +234,18 @@ namespace Game.Tests
             Assert.False(new StatValue(2) == new StatValue(2f));
             Assert.True(undefined == 0);
             Assert.True(undefined > -1);
+        }
+
+        [Fact]
+        public void OtherIntegerTypesAreKeptAsIntsThatAddCompareAndPrint()
+        {
+            StatValue fromLong = new StatValue(5L);
+            StatValue fromShort = new StatValue(0);
+            fromShort.SetValue((short)2);
+
+            Assert.Equal(8, (fromLong + 3).GetValue<int>());
+            Assert.True(fromShort < 3);
+            Assert.Equal("5", fromLong.ToString(null));
         }
 
         [Fact]

@@ -196,10 +196,9 @@ namespace Alrenix.Framework.Events
         {
             NotifyEvent -= notifyEvent;
 
-            // Reports empty only when no plain handlers remain and nothing is queued. Priority
-            // subscribers are not counted, yet the manager removes the event when this returns
-            // true.
-            if (NotifyEvent == null && eventQueue.Count < 1)
+            // Reports empty only when no plain or priority handlers remain and nothing is queued,
+            // because the manager removes the event when this returns true.
+            if (NotifyEvent == null && eventQueue.Count < 1 && priorityEventList.Count < 1)
             {
                 return true;
             }
@@ -217,8 +216,8 @@ namespace Alrenix.Framework.Events
                 priorityEventList.Remove(ep);
             }
 
-            // Plain handlers and queued args are ignored when reporting empty.
-            if (priorityEventList.Count < 1)
+            // Plain handlers and queued args also keep the event from reporting empty.
+            if (priorityEventList.Count < 1 && NotifyEvent == null && eventQueue.Count < 1)
             {
                 return true;
             }

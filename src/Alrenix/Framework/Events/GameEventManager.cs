@@ -291,8 +291,8 @@ namespace Alrenix.Framework.Events
                     {
                         logger.LogUnsubscription(eventName, notifyEvent);
                     }
-                    // Removing the entry also discards any priority subscribers it still holds. A
-                    // later call with this name creates a fresh GameEvent.
+                    // The entry is removed only when it holds no handlers or queued args. A later
+                    // call with this name creates a fresh GameEvent.
                     eventDictionary.Remove(eventName);
                 }
                 // True means the name existed, not that the handler was found.
@@ -314,8 +314,6 @@ namespace Alrenix.Framework.Events
                     {
                         logger.LogUnsubscription(eventName, notifyEvent);
                     }
-                    // Plain handlers and queued args go with the entry, because GameEvent checks
-                    // only the priority list here.
                     eventDictionary.Remove(eventName);
                 }
                 doesEventExist = true;

@@ -21,8 +21,9 @@ namespace Alrenix.Framework.Stats
         /// </summary>
         public const int ResetCode = 878565631;
         /// <summary>
-        /// Passed as the second event argument by TrySpendCurrency, this makes a Current stat skip
-        /// DoEvent, so a spend never changes its value here.
+        /// Passed as the second event argument by rewards and by TrySpendCurrency on other than
+        /// Current stats, this makes a Current stat skip DoEvent, so such a grant or spend never
+        /// changes its value here.
         /// </summary>
         public const int RewardCode = 492876847;
 
@@ -165,8 +166,9 @@ namespace Alrenix.Framework.Stats
         }
 
         /// <summary>
-        /// On success this raises the stat's own event with -cost and RewardCode rather than
-        /// changing the value directly, so every subscriber to that event sees the spend.
+        /// On success this raises the stat's own event with -cost rather than changing the value
+        /// directly, so every subscriber to that event sees the spend; RewardCode goes with it
+        /// unless this stat is Current, which would skip it.
         /// </summary>
         public bool TrySpendCurrency(int cost)
         {
@@ -176,7 +178,7 @@ namespace Alrenix.Framework.Stats
                 return false;
             }
 
-            GameEventManager.Instance.Notify(GetStatEvent(), new GameEventArgs(-cost, RewardCode));
+            GameEventManager.Instance.Notify(GetStatEvent(), statType == StatType.Current ? new GameEventArgs(-cost) : new GameEventArgs(-cost, RewardCode));
             return true;
         }
 

@@ -97,8 +97,13 @@ namespace Alrenix.Framework.Stats
 
         void GetStatsFromStatsData()
         {
-            // Reloading starts from an empty lookup, but subscriptions made by an earlier load are
-            // not removed, so a second load subscribes each stat again.
+            // Reloading drops the subscriptions made by an earlier load and starts from an empty
+            // lookup, so each stat stays subscribed once.
+            foreach (Stat stat in stats.Values)
+            {
+                GameEventManager.Instance.Unsubscribe(stat.GetStatEvent(), stat.OnEvent);
+                GameEventManager.Instance.Unsubscribe("Reward" + stat.GetStatName(), stat.CallEvent);
+            }
             stats = new Dictionary<string, Stat>();
 
             if (statsData != null)

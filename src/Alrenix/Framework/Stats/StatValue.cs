@@ -49,6 +49,8 @@ namespace Alrenix.Framework.Stats
                 case TypeCode.Int64:
                 case TypeCode.UInt64:
                     {
+                        // Every integer type is stored as an int, which the Int tag is read as.
+                        value = Convert.ToInt32(input);
                         type = StatValueType.Int;
                         break;
                     }
@@ -107,6 +109,8 @@ namespace Alrenix.Framework.Stats
                     case TypeCode.Int64:
                     case TypeCode.UInt64:
                         {
+                            // Every integer type is stored as an int, which the Int tag is read as.
+                            input = Convert.ToInt32(input);
                             type = StatValueType.Int;
                             break;
                         }
@@ -277,6 +281,11 @@ namespace Alrenix.Framework.Stats
                         return default(T);
                     }
             }
+        }
+
+        public override string ToString()
+        {
+            return ToString(null);
         }
 
         public string ToString(string formatSpecifier = null)
@@ -647,7 +656,7 @@ namespace Alrenix.Framework.Stats
         }
         public override int GetHashCode()
         {
-            return value.GetHashCode();
+            return value != null ? value.GetHashCode() : 0;
         }
 
         public static bool operator > (StatValue x, StatValue y)

@@ -151,8 +151,7 @@ namespace Alrenix.Module.Challenge
                 model.StartChallenge();
             }
 
-            // A scene reload can drop the "OnGameEnd" entry (UICanvas unsubscribes the last plain
-            // handler), so the priority subscription is renewed every run.
+            // The priority subscription is renewed every run, and stays a single entry.
             GameEventManager.Instance.UnsubscribeWithPriority("OnGameEnd", OnGameEnd);
             GameEventManager.Instance.SubscribeWithPriority("OnGameEnd", OnGameEnd, gameEndPriority);
         }

@@ -26,7 +26,8 @@ namespace Alrenix.Framework.Inventory.Price
 
         void Awake()
         {
-            PriceManager.AddPriceItem(priceItem);
+            if (priceItem != null)
+                PriceManager.AddPriceItem(priceItem);
         }
     }
 
