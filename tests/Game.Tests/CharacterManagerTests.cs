@@ -97,10 +97,31 @@ namespace Game.Tests
         public void NothingLeftInTheMachineCategoriesEndsRandomUnlocks()
         {
             CharacterManager manager = NewManager();
-            foreach (int id in new[] { 1, 2, 3, 5 })
+            foreach (int id in new[] { 1, 2, 3 })
                 manager.UnlockSpecific(id);
 
+            // Character 5 needs a statistic, so neither a random unlock nor a category reward can give it.
             Assert.False(manager.CanUnlockRandomCharacter());
+            Assert.Equal(0, manager.GetEligibleUnlocksForCategory(1));
+            manager.UnlockSpecific(5);
+            Assert.False(manager.CanUnlockRandomCharacter());
+        }
+
+        [Fact]
+        public void IdsFromOneIndexTheFlagsAndThePriceLeavesOutTheDefault()
+        {
+            // The ID manager hands out IDs from 1, so here they run 1-6 in list order.
+            foreach (CharacterItem item in chars)
+                item.ID++;
+            SaveManager.Save(true, "CharacterUnlocked3");
+            CharacterManager manager = NewManager();
+            Engine.RunFrame();
+
+            Assert.Equal(new[] { false, true, false, true, false, false, false }, manager.CharactersUnlocked);
+            Assert.Equal(2, manager.GetUnlockedCount());
+            Assert.Equal(150, manager.CharacterBuyCost);
+            manager.UnlockSpecific(99);
+            Assert.Equal(2, manager.GetUnlockedCount());
         }
 
         [Fact]

@@ -33,6 +33,13 @@ namespace Game.Tests
             Click("PowerupRewardButton");
             Engine.RunSeconds(2.5f);
             Assert.Equal(50, StatInt("TotalCurrency"));
+
+            // Closing and reopening the shop before the payout still pays the watched video.
+            Click("PowerupRewardButton");
+            Click("PowerupBackButton");
+            Click("PowerupButton");
+            Engine.RunSeconds(2.5f);
+            Assert.Equal(75, StatInt("TotalCurrency"));
         }
 
         [Fact]
@@ -66,6 +73,15 @@ namespace Game.Tests
             Assert.Same(unlocked, CharacterSelect._.SelectedCharacter);
             Assert.Equal(unlocked.ID, ES2.Load<int>("currentCharacterKey"));
             Assert.Equal("Model" + unlocked.Name + "(Clone)", PlayerController._.name);
+
+            // A remembered character no longer in the list is passed over, and the menu starts without an error.
+            TestSupport.Fresh();
+            ES2.Save(99, "currentCharacterKey");
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            StartGame(saveFolder: Application.persistentDataPath);
+            Console.SetError(new StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+            Assert.DoesNotContain("Exception", errors.ToString());
         }
 
         [Fact]

@@ -158,7 +158,7 @@ namespace Alrenix.Module.Challenge
 
         public override void ToggleSkipButton(bool value)
         {
-            skipButton.gameObject.SetActive(false);
+            skipButton.gameObject.SetActive(value);
         }
 
         /// <summary>

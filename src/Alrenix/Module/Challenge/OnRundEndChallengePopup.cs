@@ -38,7 +38,7 @@ namespace Alrenix.Module.Challenge
             }
 
             // Change the current text only after the animation.
-            if (newChallengeText != challengeDescription.text && !animation.isPlaying)
+            if (newChallengeText != null && newChallengeText != challengeDescription.text && !animation.isPlaying)
             {
                 // Checked every frame, so a text set mid-animation appears only when the animation
                 // ends. The new-challenge text updates immediately.
@@ -52,12 +52,13 @@ namespace Alrenix.Module.Challenge
             if (!value)
             {
                 // Hiding is deferred until the animation stops, while enabling happens
-                // immediately.
+                // immediately and drops a hide still pending.
                 disableOnAnimationComplete = true;
             }
 
             else
             {
+                disableOnAnimationComplete = false;
                 gameObject.SetActive(true);
             }
         }

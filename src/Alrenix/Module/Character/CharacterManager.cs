@@ -2,6 +2,7 @@ using UnityEngine;
 using Alrenix.Framework.Utility;
 using Alrenix.Framework.Events;
 using System.Collections.Generic;
+using System.Linq;
 using Alrenix.Framework.Stats;
 using Alrenix.Framework.Saving;
 
@@ -28,7 +29,7 @@ namespace Alrenix.Module.Character
 
         void Update()
         {
-            if (Input.GetKeyDown(KeyCode.Return))
+            if (Input.GetKeyDown(KeyCode.Return) && CharactersUnlocked.Length > 6)
             {
                 Debug.Log("CharactersUnlocked[6] = " + CharactersUnlocked[6]);
             }
@@ -83,12 +84,13 @@ namespace Alrenix.Module.Character
 
         public void SetDefaultUnlocks()
         {
-            // The array is built only once; an existing non-empty array is kept as it is.
+            // The array is built only once; an existing non-empty array is kept as it is. It is
+            // indexed by ID, so it runs to the highest ID (IDs may start at 1).
             if (null == CharactersUnlocked || CharactersUnlocked.Length == 0)
             {
-                CharactersUnlocked = new bool[CharacterSettings.Characters.Count];
+                CharactersUnlocked = new bool[CharacterSettings.Characters.Max(c => c.ID) + 1];
 
-                for (int i = 0; i < CharactersUnlocked.Length; i++)
+                for (int i = 0; i < CharacterSettings.Characters.Count; i++)
                 {
                     // The default character is always unlocked, whatever the saves say.
                     if (CharacterSettings.DefaultCharacter == CharacterSettings.Characters[i])
@@ -110,7 +112,7 @@ namespace Alrenix.Module.Character
         public void UnlockAll()
         {
             // These flags are not saved and last only until the array is rebuilt.
-            CharactersUnlocked = new bool[CharacterSettings.Characters.Count];
+            CharactersUnlocked = new bool[CharacterSettings.Characters.Max(c => c.ID) + 1];
 
             for (int i = 0; i < CharactersUnlocked.Length; i++)
             {
@@ -124,7 +126,7 @@ namespace Alrenix.Module.Character
         /// </summary>
         public void UnlockSpecific(int id)
         {
-            for (int i = 0; i < CharactersUnlocked.Length; i++)
+            for (int i = 0; i < CharacterSettings.Characters.Count; i++)
             {
                 if (CharacterSettings.Characters[i].ID == id)
                 {
@@ -144,11 +146,11 @@ namespace Alrenix.Module.Character
         {
             int count = 0;
 
-            for (int i = 0; i < CharactersUnlocked.Length; i++)
+            for (int i = 0; i < CharacterSettings.Characters.Count; i++)
             {
                 if (countDefault || CharacterSettings.DefaultCharacter != CharacterSettings.Characters[i])
                 {
-                    if (CharactersUnlocked[i])
+                    if (CharactersUnlocked[CharacterSettings.Characters[i].ID])
                     {
                         count++;
                     }
@@ -197,7 +199,9 @@ namespace Alrenix.Module.Character
             for(int i = 0; i < CharacterSettings.Characters.Count; i++)
             {
                 if (CharacterSettings.Characters[i].CategoryInt == categoryID && 
-                    !CharactersUnlocked[CharacterSettings.Characters[i].ID])
+                    !CharactersUnlocked[CharacterSettings.Characters[i].ID] && 
+                    !CharacterSettings.Characters[i].UnlockRequirement && 
+                    CharacterSettings.Characters[i] != CharacterSettings.DefaultCharacter)
                 {
                     count++;
                 }

@@ -77,11 +77,14 @@ namespace Alrenix.Module.Character
             CharacterBuyText.text = CharacterManager.Instance.CharacterBuyCost.ToString();
             hasStarted = true;
             // Only restore when a save exists; an ID no longer in the settings list gives a null
-            // SelectedCharacter and the Name log below throws.
+            // SelectedCharacter, which is not logged and leaves the player's character as it is.
             if (ES2.Exists(currentCharacterKey))
             {
                 SelectedCharacter = CharacterManager.Instance.CharacterSettings.GetCharacterFromID(ES2.Load<int>(currentCharacterKey));
-                Debug.LogWarning("Setting saved character " + SelectedCharacter.Name);
+                if (SelectedCharacter != null)
+                {
+                    Debug.LogWarning("Setting saved character " + SelectedCharacter.Name);
+                }
                 PlayerSetupManager._.SetupCharacter();
             }
 
@@ -383,6 +386,8 @@ namespace Alrenix.Module.Character
 
         public void OpenMenu()
         {
+            // A close still pending from a quick reopen would hide the menu again.
+            CancelInvoke("DoClose");
             // The menu's visuals live under the first child, so this object stays active and its
             // Update keeps handling input.
             transform.GetChild(0).gameObject.SetActive(true);

@@ -71,7 +71,7 @@ namespace Alrenix.Module.Character
                 }
 
                 characterTag.text = LangMgr.Instance().getWord("common");
-                if (tempDescriptionText != null)
+                if (tempDescriptionText != null && menuCharacter.SelectedCharacter != null)
                 {
                     // Uses the selected character's description, not the card under the cursor, so
                     // locked cards show the last unlocked one's text.
@@ -142,9 +142,9 @@ namespace Alrenix.Module.Character
                     cpi.LikePanel.SetActive(false);
                     cpi.description.gameObject.SetActive(false);
 
-                    if (lockedCharacterMaterial != null)
+                    if (unlockedCharacterMaterial != null)
                     {
-                        cpi.Image.material = lockedCharacterMaterial;
+                        cpi.Image.material = unlockedCharacterMaterial;
                     }
                 }
                 else
@@ -185,9 +185,9 @@ namespace Alrenix.Module.Character
                         cpi.LikePanel.SetActive(false);
                     }
 
-                    if (unlockedCharacterMaterial != null)
+                    if (lockedCharacterMaterial != null)
                     {
-                        cpi.Image.material = unlockedCharacterMaterial;
+                        cpi.Image.material = lockedCharacterMaterial;
                     }
                     // Locked cards render as a black silhouette.
                     cpi.Image.color = Color.black;

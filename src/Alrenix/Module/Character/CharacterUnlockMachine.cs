@@ -85,6 +85,7 @@ namespace Alrenix.Module.Character
             {
                 GameObject.Destroy(go);
             }
+            UnlockedParticles.Clear();
 
             this.transform.GetChild(0).gameObject.SetActive(false);
             CharacterImage.SetActive(false);
@@ -100,6 +101,10 @@ namespace Alrenix.Module.Character
         {
             Debug.Log("Spin to win!");
             IsActive = true;
+            if (minRot == null)
+            {
+                AssembleWheel();
+            }
             float degrees = 3600 + UnityEngine.Random.Range(minRot[catToSpinFor],maxRot[catToSpinFor]) - CirclePinTransform.localEulerAngles.z;
             LogString("Spinning: "+degrees.ToString() + "/" + (degrees % 360));
             Spin(degrees);

@@ -43,6 +43,9 @@ namespace Alrenix.Module.Powerup
 
         public float delayBetweenPanels = 0.1f;
 
+        // The opening stagger or the closing animation, whichever runs.
+        private Coroutine menuCoroutine;
+
         void Awake()
         {
             _ = this;
@@ -60,7 +63,8 @@ namespace Alrenix.Module.Powerup
 
             // Stops a closing animation that is still running so it cannot call DoClose after the
             // menu has reopened.
-            StopAllCoroutines();
+            if (menuCoroutine != null)
+                StopCoroutine(menuCoroutine);
             transform.GetChild(0).gameObject.SetActive(true);
 
             var group = GetComponent<CanvasGroup>();
@@ -80,7 +84,7 @@ namespace Alrenix.Module.Powerup
 
         protected void OnMenuOpen()
         {
-            StartCoroutine(CreatePanelsWithDelays());
+            menuCoroutine = StartCoroutine(CreatePanelsWithDelays());
         }
 
         private void CreatePowerupPanel(PowerupData powerupData, int id)
@@ -193,8 +197,9 @@ namespace Alrenix.Module.Powerup
         /// </summary>
         public void CloseMenu()
         {
-            StopAllCoroutines();
-            StartCoroutine(AnimateReverse());
+            if (menuCoroutine != null)
+                StopCoroutine(menuCoroutine);
+            menuCoroutine = StartCoroutine(AnimateReverse());
         }
 
         void DoClose()
