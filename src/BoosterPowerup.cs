@@ -82,6 +82,8 @@ public class BoosterPowerup : Alrenix.Module.Powerup.Powerup {
     }
 
     void EndOfPowerup() {
+        // Paired with the Subscribe in Activate, so the destroyed pickup hears no later scores.
+        SingletonClass<GameEventManager>.Instance.Unsubscribe("OnScoreIncrease", ScoreAdded);
         PlayerController._.animator.SetBool("Flying", false);
         PlayerController._.ResetJumpSpeed();
         // Shake is stopped here, paired with StartScreenShake in Activate.

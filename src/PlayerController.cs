@@ -154,7 +154,7 @@ public class PlayerController : MonoBehaviour {
         if (started && !BoosterActive) {
 			UpdatePlayerMovement();
 			// Falling below -1.5 counts as touching lava; isDown stops repeated hits once the
-			// player has died this way.
+			// player has died this way, until a revive clears it.
 			if (player.position.y < -1.5f && !isDown) {
 				HitLava();
 			}
@@ -663,6 +663,7 @@ public class PlayerController : MonoBehaviour {
         ScoreController._.runCounter = 0;
         deathParticles.SetActive(false);
         hearts = 3;
+        isDown = false;
         mercyInvincibility = 0.25f;
         waitingAfterRevive = true;
         animator.SetBool ("Restart", true);

@@ -39,7 +39,9 @@ public class PlayerSetupManager : MonoBehaviour
     void Start ()
     {
         characterSceneObject = PlayerController._.gameObject;
-        if (CharacterSelect._ != null && CharacterSelect._.SelectedCharacter != null)
+        // The scene-loaded handler runs before Start; when it has already set up the character,
+        // it is not set up a second time here.
+        if (currentCharacter == null && CharacterSelect._ != null && CharacterSelect._.SelectedCharacter != null)
         {
             SetupCharacter();
         }
@@ -119,6 +121,9 @@ public class PlayerSetupManager : MonoBehaviour
             model.jumpOnFireParticles = base_character.jumpOnFireParticles;
             model.reviveParticles = base_character.reviveParticles;
             model.multiplierParticlesLanding = base_character.multiplierParticlesLanding;
+            // Landing particles kept under the placeholder move with it; ones placed in the world stay.
+            if (model.multiplierParticlesLanding.transform.parent == characterSceneObject.transform)
+                model.multiplierParticlesLanding.transform.parent = namePost.transform;
 
             base_character.multiplierParticles.transform.parent = namePost.transform;
             model.multiplierParticles = base_character.multiplierParticles;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Alrenix.Framework.Events;
 using Alrenix.Framework.Inventory.Price;
 using Alrenix.Framework.Saving;
@@ -240,6 +241,16 @@ namespace Game.Tests
             Assert.False(PlayerController._.BoosterActive);
             Assert.True(ScoreController._.score >= 5);
             Assert.False(PlayerController._.dead);
+            Assert.DoesNotContain(Handlers("OnScoreIncrease"), h => h.Target is Powerup);
+        }
+
+        // The plain handlers a game event holds.
+        static Delegate[] Handlers(string eventName)
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            object e = ((System.Collections.IDictionary)typeof(GameEventManager).GetField("eventDictionary", flags).GetValue(GameEventManager.Instance))[eventName];
+            Delegate handlers = (Delegate)e.GetType().GetField("NotifyEvent", flags).GetValue(e);
+            return handlers == null ? new Delegate[0] : handlers.GetInvocationList();
         }
 
         [Fact]
@@ -278,6 +289,50 @@ namespace Game.Tests
 
             TapFor(3);
             Assert.False(PlayerController._.IsMultiplayerActive);
+        }
+
+        [Fact]
+        public void LandingParticlesKeptUnderThePlayerStayWithTheCharacterSetUpForARun()
+        {
+            // A scene may keep the landing particles under the player, as it does the other effects.
+            StartGame();
+            PlayerController._.multiplierParticlesLanding.transform.parent = PlayerController._.player;
+            Click("PlayButton");
+            Engine.RunFrame();
+
+            Assert.True(PlayerController._.multiplierParticlesLanding);
+            Assert.Same(PlayerController._.player, PlayerController._.multiplierParticlesLanding.transform.parent);
+        }
+
+        // Drops the running player below the floor, where it counts as in lava.
+        static void FallThroughTheFloor()
+        {
+            Vector3 p = PlayerController._.player.position;
+            PlayerController._.player.position = new Vector3(p.x, -2, p.z);
+            Engine.RunSeconds(0.5f);
+        }
+
+        [Fact]
+        public void AfterARevivalFromLavaTheNextFallStillEndsTheRun()
+        {
+            StartGame();
+            Revive._.minScoreToShowRevive = 1;
+            Revive._.minimumPercentageOfHightscore = 0;
+            GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(100));
+            Click("PlayButton");
+            TapFor(1);
+            FallThroughTheFloor();
+            Assert.True(PlayerController._.dead);
+            Assert.Equal(0, PlayerController._.hearts);
+            Engine.RunSeconds(1.5f);
+            Click("ReviveButton");
+            Engine.RunSeconds(1.5f);
+            Tap();
+            Engine.RunSeconds(0.5f);
+
+            FallThroughTheFloor();
+            Assert.True(PlayerController._.hearts < 3);
+            UntilReloaded();
         }
     }
 }
