@@ -94,6 +94,8 @@ public class BalloonPowerup : Alrenix.Module.Powerup.Powerup {
     }
 
     void EndOfPowerup() {
+        // Paired with the Subscribe in Activate, so the destroyed pickup hears no later scores.
+        SingletonClass<GameEventManager>.Instance.Unsubscribe("OnScoreIncrease", ScoreAdded);
         PlayerController._.animator.SetBool("Flying", false);
         PlayerController._.ResetJumpSpeed();
         Alrenix.Framework.Utility.Singleton<PowerupManager>.Instance.powerupActive = false;

@@ -15,6 +15,9 @@ public class BalloonScript : MonoBehaviour {
     }
 
     public void StartBalloon() {
+        // A hide still pending from the last pop would hide this balloon mid-flight.
+        CancelInvoke("DisableObjects");
+        shatterParticles.gameObject.SetActive(false);
         gameObject.SetActive(true);
         mesh.enabled = true;
         inflateAnimation.DORestart();

@@ -45,10 +45,10 @@ public class CoinTrailPowerup : Powerup
         // The tier value is truncated to a whole coin count; 12.7 gives 12 coins.
         coinsLeft = (int)GetValue();
         zPreviousSpawn = transform.position.z - 1 * distanceBetweenCoins; // to account for spawning wallet closer to player
-        StartCoroutine(SpawnCoinTrail());
-
         // Only these layers count as ground for the raycasts and as blocking for the arc checks.
+        // Set before the trail starts, since its first coin is placed before the first yield.
         layerMask = LayerMask.GetMask("Obstacle", "TransparentFX");
+        StartCoroutine(SpawnCoinTrail());
 
         pickupParticles.Play();
         passiveParticles.SetActive(false);
@@ -155,7 +155,7 @@ public class CoinTrailPowerup : Powerup
 
             float height = startPosition.y + position/ arcDistance * (jSpeed - gravity * (position / arcDistance)) * arcHeigth * 5; // can adjust height a bit by hand
             // Stops the arc as soon as the next coin's sphere would overlap an obstacle.
-            if (Physics.CheckSphere(new Vector3(startPosition.x, height, zPreviousSpawn), 0.3235813f, layerMask)) // sphere radius from coin
+            if (Physics.CheckSphere(new Vector3(startPosition.x, height, zPreviousSpawn + distanceBetweenCoinsArc), 0.3235813f, layerMask)) // sphere radius from coin
             {
                 noObstacles = false;
             } else
@@ -217,7 +217,7 @@ public class CoinTrailPowerup : Powerup
             //Linear x spawn location over distanceBetweenCoins will create arc effect
 
             height = startPosition.y + position / shorterArc * (jSpeed - gravity * (position / shorterArc)) * arcHeigth * 4; // can adjust height a bit by hand
-            if (Physics.CheckSphere(new Vector3(startPosition.x, height, zPreviousSpawn), 0.3235813f, layerMask)) // sphere radius from coin
+            if (Physics.CheckSphere(new Vector3(startPosition.x, height, zPreviousSpawn + distanceBetweenCoinsArc), 0.3235813f, layerMask)) // sphere radius from coin
             {
                 noObstacles = false;
             }

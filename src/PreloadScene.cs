@@ -51,7 +51,7 @@ public class PreloadScene : MonoBehaviour
 
         // The counter carries over from the first loop, so maximumLoadTime caps the total wait,
         // not an extra wait.
-        while (!Ads._.didShowTelbetor && wait < maximumLoadTime && Ads._.adsEnabled)
+        while (EnableTelbetor && !Ads._.didShowTelbetor && wait < maximumLoadTime && Ads._.adsEnabled)
         {
             yield return Wait0_1s;
             wait += 0.1f;

@@ -419,8 +419,9 @@ public class WorldCreator : MonoBehaviour
             if (landingPlatformCounter == 0)
             {
                 landingPlatformCounter = -1;
-                // The platform picked above has already been instantiated and is not destroyed
-                // here.
+                // The platform picked above has already been instantiated, so it is destroyed
+                // before the landing platform takes its place.
+                Destroy(objectToSpawn);
                 objectToSpawn = Instantiate(boosterLandingPlatform);
                 objectDistance = defaultObjectDistance;
             }

@@ -273,8 +273,9 @@ namespace Game.Tests
             int coins = Engine.AllObjects().Count(g => g.name == "Coin(Clone)" && g.activeInHierarchy);
             Engine.RunSeconds(1);
 
-            // Ten coins for tier 1, laid on the player's path, so the first are collected at once.
-            Assert.Equal(coins + 10, Engine.AllObjects().Count(g => g.name == "Coin(Clone)" && g.activeInHierarchy));
+            // Ten coins for tier 1, one laid as the pickup is touched and nine after it, on the player's path, so the
+            // first are collected at once.
+            Assert.Equal(coins + 9, Engine.AllObjects().Count(g => g.name == "Coin(Clone)" && g.activeInHierarchy));
             Assert.True(StatInt("TotalCurrency") > 75);
         }
 
