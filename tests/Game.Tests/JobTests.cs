@@ -173,13 +173,19 @@ namespace Game.Tests
             Assert.False(PlayerController._.started);
         }
 
-        [Fact]
-        public void ReviveWaitsForTheRewardedAdAndEndsTheRunWhenTimeRunsOut()
+        // Starts the game with a best score the next run's revive offer asks for.
+        static void StartGameOfferingRevive()
         {
             StartGame();
             Revive._.minScoreToShowRevive = 1;
             Revive._.minimumPercentageOfHightscore = 0;
             GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(1));
+        }
+
+        [Fact]
+        public void ReviveWaitsForTheRewardedAdAndEndsTheRunWhenTimeRunsOut()
+        {
+            StartGameOfferingRevive();
 
             // Left alone, the player runs into the first platform and is left behind; the revive offer times out.
             Click("PlayButton");
@@ -316,10 +322,7 @@ namespace Game.Tests
         [Fact]
         public void AfterARevivalFromLavaTheNextFallStillEndsTheRun()
         {
-            StartGame();
-            Revive._.minScoreToShowRevive = 1;
-            Revive._.minimumPercentageOfHightscore = 0;
-            GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(100));
+            StartGameOfferingRevive();
             Click("PlayButton");
             TapFor(1);
             FallThroughTheFloor();

@@ -24,6 +24,12 @@ namespace Alrenix.Framework.Events.Logging
                 GameEventManager.Instance.RemoveLogger(this);
         }
 
+        // An empty queue hands on null args.
+        static string ArgsText(GameEventArgs args)
+        {
+            return args != null ? args.ArgsToString() : "null";
+        }
+
         public override void LogNotification(string eventName, GameEventArgs args)
         {
             Debug.Log("Notified " + eventName + " with args: " + args.ArgsToString());
@@ -42,18 +48,18 @@ namespace Alrenix.Framework.Events.Logging
 
         public override void LogEnqueue(string eventName, GameEventArgs args)
         {
-            Debug.Log("Event " + eventName + " queued with args: " + (args != null ? args.ArgsToString() : "null"));
+            Debug.Log("Event " + eventName + " queued with args: " + ArgsText(args));
         }
 
         public override void LogDequeueFirst(string eventName, GameEventArgs args)
         {
             // Receives the front args read before dequeueing, not after.
-            Debug.Log("Event " + eventName + " dequeued first item with args: " + (args != null ? args.ArgsToString() : "null"));
+            Debug.Log("Event " + eventName + " dequeued first item with args: " + ArgsText(args));
         }
 
         public override void LogDequeueLast(string eventName, GameEventArgs args)
         {
-            Debug.Log("Event " + eventName + " dequeued last item with args: " + (args != null ? args.ArgsToString() : "null"));
+            Debug.Log("Event " + eventName + " dequeued last item with args: " + ArgsText(args));
         }
 
         public override void LogDequeueAll(string eventName)
@@ -63,12 +69,12 @@ namespace Alrenix.Framework.Events.Logging
 
         public override void LogPeekFirst(string eventName, GameEventArgs args)
         {
-            Debug.Log("Event " + eventName + " peeked first item with args: " + (args != null ? args.ArgsToString() : "null"));
+            Debug.Log("Event " + eventName + " peeked first item with args: " + ArgsText(args));
         }
 
         public override void LogPeekLast(string eventName, GameEventArgs args)
         {
-            Debug.Log("Event " + eventName + " peeked last item with args: " + (args != null ? args.ArgsToString() : "null"));
+            Debug.Log("Event " + eventName + " peeked last item with args: " + ArgsText(args));
         }
 
         public override void LogRemoveFirst(string eventName)
