@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alrenix.Framework.Events;
+using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
 
 
@@ -152,7 +153,7 @@ namespace Alrenix.Framework.Rewards
             LastReward = this;
 
             // The notification carries intValue even for non-fixed rewards, not a rolled value.
-            SingletonClass<GameEventManager>.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(intValue, 492876847));
+            SingletonClass<GameEventManager>.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(intValue, Stat.RewardCode));
             // Throws if no RewardType subclass reports this type name, since the found type is
             // null.
             RewardType.GetRewardTypeFromName(GetRewardType()).GrantReward(this);
