@@ -28,7 +28,7 @@ namespace Alrenix.Framework.Saving {
 		public T Load<T>(string identifier)
 		{
 			if (ES2.Exists(identifier))
-				return (T)ES2.Load<T>(identifier);
+				return ES2.Load<T>(identifier);
 			else
 				return default(T);
 		}

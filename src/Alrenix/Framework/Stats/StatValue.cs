@@ -144,7 +144,7 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        value = (int)0;
+                        value = 0;
                         break;
                     }
                 case StatValueType.Float:
@@ -159,7 +159,7 @@ namespace Alrenix.Framework.Stats
                     }
                 case StatValueType.Bool:
                     {
-                        value = (bool)false;
+                        value = false;
                         break;
                     }
                 case StatValueType.String:
@@ -183,7 +183,7 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        value = (int)0;
+                        value = 0;
                         break;
                     }
                 case StatValueType.Float:
@@ -198,7 +198,7 @@ namespace Alrenix.Framework.Stats
                     }
                 case StatValueType.Bool:
                     {
-                        value = (bool)false;
+                        value = false;
                         break;
                     }
                 case StatValueType.String:
@@ -258,23 +258,23 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Float:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Double:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Bool:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.String:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 default:
                     {
