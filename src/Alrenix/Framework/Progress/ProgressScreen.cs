@@ -387,11 +387,11 @@ namespace Alrenix.Framework.Progress
         /// </summary>
         public struct ProgressStatBar
         {
-            public UnityEngine.UI.Image BackgroundBar;
-            public UnityEngine.UI.Text StatNameText;
-            public UnityEngine.UI.Text StatProgressText;
+            public Image BackgroundBar;
+            public Text StatNameText;
+            public Text StatProgressText;
 
-            public UnityEngine.UI.Image CircleBar;
+            public Image CircleBar;
         }
 
         public void SetActive()

@@ -104,19 +104,19 @@ namespace Alrenix.Framework.Rewards
         {
             //No rounding
             if (roundTo == 0)
-                return UnityEngine.Random.Range(min, max);
+                return Random.Range(min, max);
 
             //Find the rounded bounaries
             int roundedMin = Mathf.RoundToInt((float)min / (float)roundTo + 0.5f);
             int roundedMax = Mathf.RoundToInt((float)max / (float)roundTo - 0.5f);
 
             //Generate the rounded value and scale back to original rounding
-            return UnityEngine.Random.Range(roundedMin, roundedMax) * roundTo;
+            return Random.Range(roundedMin, roundedMax) * roundTo;
         }
 
         int GetValueFromRange()
         {
-            return UnityEngine.Random.Range(minValue, maxValue + 1);
+            return Random.Range(minValue, maxValue + 1);
         }
 
         /// <summary>

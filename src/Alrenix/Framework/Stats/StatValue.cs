@@ -648,7 +648,7 @@ namespace Alrenix.Framework.Stats
             }
         }
 
-        public override bool Equals(System.Object x)
+        public override bool Equals(object x)
         {
             // The comparison is only against the inner value, so an equal StatValue passed here
             // compares by its boxed value, not by this struct.
