@@ -317,8 +317,7 @@ namespace Alrenix.Framework
                         else if (wrapper.lerpChildTexts.Count > 0)
                             colorToUse = wrapper.lerpChildTexts[0].color;
 
-                        float targetValue = isToProperty ? wrapper.startAlpha : wrapper.endAlpha;
-                        colorToUse.a = targetValue;
+                        colorToUse.a = isToProperty ? wrapper.startAlpha : wrapper.endAlpha;
                     }
 
                     if (wrapper.lerpChildMaterials.Count > 0)

@@ -53,8 +53,7 @@ namespace Alrenix.Framework
 				string termName = keys[i];
 				if(termName.StartsWith(startOfName))
 				{
-					TermData td = source.GetTermData(termName, false);
-					terms.Add(td);
+					terms.Add(source.GetTermData(termName, false));
 				}
 			}
 

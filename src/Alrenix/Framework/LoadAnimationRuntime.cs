@@ -21,8 +21,7 @@ namespace Alrenix.Framework
             activator.multiAnimations = new AlrenixMultiAnimator[objectNames.Length];
             for (int i = 0; i < objectNames.Length; i++)
             {
-                AlrenixMultiAnimator anim = GameObject.Find(objectNames[i]).GetComponent<AlrenixMultiAnimator>();
-                activator.multiAnimations[i] = anim;
+                activator.multiAnimations[i] = GameObject.Find(objectNames[i]).GetComponent<AlrenixMultiAnimator>();
             }
         }
 

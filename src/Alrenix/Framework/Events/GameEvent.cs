@@ -37,8 +37,7 @@ namespace Alrenix.Framework.Events
 
         public void SubscribeWithPriority(EventHandler<GameEventArgs> notifyEvent, int priority)
         {
-            EventPriority ep = new EventPriority(notifyEvent, priority);
-            priorityEventList.Add(ep);
+            priorityEventList.Add(new EventPriority(notifyEvent, priority));
             // List.Sort is not stable, so handlers with equal priority may run in either order.
             priorityEventList.Sort(delegate(EventPriority a, EventPriority b)
             {

@@ -31,8 +31,7 @@ namespace Alrenix.Framework.Progress
             // Percentage is scaled by 10 and truncated, so 57.36% becomes 573/1000 and the
             // fraction keeps one decimal.
             int divident = (int)(Singleton<ProgressManager>.Instance.ProgressPercentage * 10f);
-            int counted = 1000;
-            return new ProgressFraction(divident, counted);
+            return new ProgressFraction(divident, 1000);
         }
     }
 }

@@ -105,8 +105,7 @@ namespace Alrenix.Framework.Rewards
                 {
                     PropertyInfo prop = type.GetProperty("GetRewardType");
                     var instance = Activator.CreateInstance(type);
-                    string typeName = prop.GetValue(instance, null).ToString();
-                    typeNames[i++] = typeName;
+                    typeNames[i++] = prop.GetValue(instance, null).ToString();
                 }
 
                 rewardTypesCache = typeNames;

@@ -161,8 +161,7 @@ namespace Alrenix.Framework.Stats
         }
 
         public bool HasCurrency(int cost) {
-            int valueAsInt = value.GetValue<int>();
-            return valueAsInt >= cost;
+            return value.GetValue<int>() >= cost;
         }
 
         /// <summary>
@@ -172,8 +171,7 @@ namespace Alrenix.Framework.Stats
         /// </summary>
         public bool TrySpendCurrency(int cost)
         {
-            int valueAsInt = value.GetValue<int>();
-            if (valueAsInt < cost) {
+            if (value.GetValue<int>() < cost) {
                 GameEventManager.Instance.Notify(StatManager.Instance.OutOfCurrencyEvent, new GameEventArgs());
                 return false;
             }

@@ -64,8 +64,7 @@ namespace Alrenix.Framework.Stats
                 StatValue.Save(stat.GetStatAVG(), stat.GetStatName() + "AverageCount");
                 SaveManager.Save(date, stat.GetStatName() + "Date");
 
-                StatValue[] array = stat.GetStatValues().ToArray();
-                StatValue.SaveArray(array, stat.GetStatName() + "Values");
+                StatValue.SaveArray(stat.GetStatValues().ToArray(), stat.GetStatName() + "Values");
                
             }
         }
@@ -108,8 +107,7 @@ namespace Alrenix.Framework.Stats
 
             if (statsData != null)
             {
-                Stat[] statArray = statsData.GetStats();
-                foreach (Stat stat in statArray)
+                foreach (Stat stat in statsData.GetStats())
                 {
                     string statName = stat.GetStatName();
 

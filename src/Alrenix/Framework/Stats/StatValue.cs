@@ -796,18 +796,15 @@ namespace Alrenix.Framework.Stats
                     {
                         // Int addition is unchecked, so a sum past int.MaxValue wraps to a
                         // negative number.
-                        int returnValue = (int)x.value + (int)y.value;
-                        return returnValue;
+                        return (int)x.value + (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value + (float)y.value;
-                        return returnValue;
+                        return (float)x.value + (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value + (double)y.value;
-                        return returnValue;
+                        return (double)x.value + (double)y.value;
                     }
                 default:
                     {
@@ -838,18 +835,15 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        int returnValue = (int)x.value - (int)y.value;
-                        return returnValue;
+                        return (int)x.value - (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value - (float)y.value;
-                        return returnValue;
+                        return (float)x.value - (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value - (double)y.value;
-                        return returnValue;
+                        return (double)x.value - (double)y.value;
                     }
                 default:
                     {
@@ -878,18 +872,15 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        int returnValue = (int)x.value * (int)y.value;
-                        return returnValue;
+                        return (int)x.value * (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value * (float)y.value;
-                        return returnValue;
+                        return (float)x.value * (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value * (double)y.value;
-                        return returnValue;
+                        return (double)x.value * (double)y.value;
                     }
                 default:
                     {
@@ -918,18 +909,15 @@ namespace Alrenix.Framework.Stats
                 case StatValueType.Int:
                     {
                         // Int division truncates, 7/2 gives 3, and dividing by int 0 throws.
-                        int returnValue = (int)x.value / (int)y.value;
-                        return returnValue;
+                        return (int)x.value / (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value / (float)y.value;
-                        return returnValue;
+                        return (float)x.value / (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value / (double)y.value;
-                        return returnValue;
+                        return (double)x.value / (double)y.value;
                     }
                 default:
                     {
