@@ -21,7 +21,7 @@ namespace Alrenix.Framework
 
                 // Copied so each lambda captures its own index instead of the shared loop
                 // variable.
-                int store = i;
+                int index = i;
 
                 EventTrigger.Entry entry = new EventTrigger.Entry();
 
@@ -30,7 +30,7 @@ namespace Alrenix.Framework
                     (eventData) => {
                         // The animator is looked up by name every time the event fires, not
                         // cached.
-                        GameObject.Find(animationStrings[store])
+                        GameObject.Find(animationStrings[index])
                             .GetComponent<AlrenixMultiAnimator>()
                             .Animate(this.gameObject); }
                     );

@@ -37,13 +37,13 @@ namespace Alrenix.Framework.Progress
         {
             // Reads the named stat and writes it into this element's Text, formatted with Decimals
             // places.
-            Stats.StatValue Stat = Singleton<Stats.StatManager>.Instance.GetStatValue(StatName);
+            Stats.StatValue statValue = Singleton<Stats.StatManager>.Instance.GetStatValue(StatName);
 
-            if (Stat.type == Stats.StatValue.StatValueType.Undefined)
-                Stat.SetValue<int>(0);
+            if (statValue.type == Stats.StatValue.StatValueType.Undefined)
+                statValue.SetValue<int>(0);
 
             // Decimals of 2 produces the format "N2", a grouped number with two decimals.
-            StatText.text = Stat.ToString("N" + Decimals.ToString());
+            StatText.text = statValue.ToString("N" + Decimals.ToString());
         }
 
 

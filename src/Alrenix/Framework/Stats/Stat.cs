@@ -232,11 +232,11 @@ namespace Alrenix.Framework.Stats
                      
                         float statValue = value.GetValue<float>();
                         float avgValue = this.value.GetValue<float>();            
-                        int val = averageCount.GetValue<int>();
+                        int sampleCount = averageCount.GetValue<int>();
                         // Running mean: avg 4 over 3 samples plus a new 8 gives (4*3+8)/4 = 5.
-                        avgValue = (avgValue * ((float)val) + statValue) / ((float)val + 1);
+                        avgValue = (avgValue * ((float)sampleCount) + statValue) / ((float)sampleCount + 1);
                         this.value.SetValue(avgValue);
-                        averageCount.SetValue(val + 1);
+                        averageCount.SetValue(sampleCount + 1);
                         break;                   
                     default:
                         Debug.LogWarning("Not handling average type that isn't float!");

@@ -68,13 +68,13 @@ namespace Alrenix.Framework.Stats
 
         public string[] GetStatStrings()
         {
-            string[] stringArray = new string[stats.Length];
+            string[] statNames = new string[stats.Length];
 
             for (int i = 0; i < stats.Length; i++)
             {
-                stringArray[i] = stats[i].GetStatName();
+                statNames[i] = stats[i].GetStatName();
             }
-            return stringArray;
+            return statNames;
         }
 
         /// <summary>
