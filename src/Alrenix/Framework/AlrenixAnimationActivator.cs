@@ -41,10 +41,10 @@ namespace Alrenix.Framework
         public bool OnEnabledBackwards;
 
         AlrenixAnimationWrapper tempLerp;
-        AlrenixAnimationWrapper[] tempLerps;
+        AlrenixAnimationWrapper[] wrappers;
 
         /// <summary>
-        /// Listeners attach to the wrappers in tempLerps, filled by OnEnable, which runs before
+        /// Listeners attach to the wrappers array, filled by OnEnable, which runs before
         /// Start. Each multi animator keeps one wrapper for this object, so the wrappers of later
         /// calls are the same ones and keep their listeners.
         /// </summary>
@@ -52,19 +52,19 @@ namespace Alrenix.Framework
         {
             if (OnStarted != null)
             {
-                for (int i = 0; i < tempLerps.Length; i++)
+                for (int i = 0; i < wrappers.Length; i++)
                 {
-                    if (tempLerps[i] != null && tempLerps[i].OnStarted != null)
-                        tempLerps[i].OnStarted.AddListener(LerpStarted);
+                    if (wrappers[i] != null && wrappers[i].OnStarted != null)
+                        wrappers[i].OnStarted.AddListener(LerpStarted);
                 }
             }
 
             if (OnFinished != null)
             {
-                for (int i = 0; i < tempLerps.Length; i++)
+                for (int i = 0; i < wrappers.Length; i++)
                 {
-                    if (tempLerps[i] != null && tempLerps[i].OnFinished != null)
-                        tempLerps[i].OnFinished.AddListener(LerpFinished);
+                    if (wrappers[i] != null && wrappers[i].OnFinished != null)
+                        wrappers[i].OnFinished.AddListener(LerpFinished);
                 }
             }
         }
@@ -73,10 +73,10 @@ namespace Alrenix.Framework
         {
             // Recreated on every enable and filled with this object's wrapper from each multi
             // animator.
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 // If both flags are set, forward runs first and backwards right after it.
                 if (OnEnabledForward)
                     multiAnimations[i].Animate(gameObject);
@@ -110,53 +110,53 @@ namespace Alrenix.Framework
         {
             // A new array is created on every call; the previous wrappers are no longer referenced
             // here.
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
                 // A wrapper is created with this object's overrides before the animation starts.
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 multiAnimations[i].Animate(gameObject);
             }
         }
 
         public override void DoAnimateBackwards()
         {
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 multiAnimations[i].AnimateBackwards(gameObject);
             }
         }
 
         public override void DoAnimateWithoutDelay()
         {
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 multiAnimations[i].AnimateWithoutDelay(gameObject);
             }
         }
 
         public override void DoAnimateBackwardsWithoutDelay()
         {
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, delay, duration);
                 multiAnimations[i].AnimateBackwardsWithoutDelay(gameObject);
             }
         }
 
         public override void DoAnimateBackwardsWithNewDelay(float delay)
         {
-            tempLerps = new AlrenixAnimationWrapper[multiAnimations.Length];
+            wrappers = new AlrenixAnimationWrapper[multiAnimations.Length];
             for (int i = 0; i < multiAnimations.Length; i++)
             {
                 // The wrapper keeps the configured delay, while the backwards run uses the delay
                 // passed in.
-                tempLerps[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, this.delay, duration);
+                wrappers[i] = multiAnimations[i].CreateAnimation(gameObject, curveOffset, this.delay, duration);
                 multiAnimations[i].AnimateBackwardsWithNewDelay(gameObject, delay);
             }
         }
