@@ -161,7 +161,8 @@ namespace Alrenix.Framework.Stats
         }
 
         public bool HasCurrency(int cost) {
-            return value.GetValue<int>() >= cost;
+            int valueAsInt = value.GetValue<int>();
+            return valueAsInt >= cost;
         }
 
         /// <summary>
@@ -171,7 +172,8 @@ namespace Alrenix.Framework.Stats
         /// </summary>
         public bool TrySpendCurrency(int cost)
         {
-            if (value.GetValue<int>() < cost) {
+            int valueAsInt = value.GetValue<int>();
+            if (valueAsInt < cost) {
                 GameEventManager.Instance.Notify(StatManager.Instance.OutOfCurrencyEvent, new GameEventArgs());
                 return false;
             }
