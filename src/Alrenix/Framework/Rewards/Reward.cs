@@ -1,5 +1,6 @@
 using UnityEngine;
 using Alrenix.Framework.Events;
+using Alrenix.Framework.Stats;
 using Alrenix.Framework.Utility;
 
 
@@ -103,19 +104,19 @@ namespace Alrenix.Framework.Rewards
         {
             //No rounding
             if (roundTo == 0)
-                return UnityEngine.Random.Range(min, max);
+                return Random.Range(min, max);
 
             //Find the rounded bounaries
             int roundedMin = Mathf.RoundToInt((float)min / (float)roundTo + 0.5f);
             int roundedMax = Mathf.RoundToInt((float)max / (float)roundTo - 0.5f);
 
             //Generate the rounded value and scale back to original rounding
-            return UnityEngine.Random.Range(roundedMin, roundedMax) * roundTo;
+            return Random.Range(roundedMin, roundedMax) * roundTo;
         }
 
         int GetValueFromRange()
         {
-            return UnityEngine.Random.Range(minValue, maxValue + 1);
+            return Random.Range(minValue, maxValue + 1);
         }
 
         /// <summary>
@@ -152,7 +153,7 @@ namespace Alrenix.Framework.Rewards
             LastReward = this;
 
             // The notification carries intValue even for non-fixed rewards, not a rolled value.
-            SingletonClass<GameEventManager>.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(intValue, 492876847));
+            SingletonClass<GameEventManager>.Instance.Notify("RewardTotal" + rewardType.RewardTypeString, new GameEventArgs(intValue, Stat.RewardCode));
             // Throws if no RewardType subclass reports this type name, since the found type is
             // null.
             RewardType.GetRewardTypeFromName(GetRewardType()).GrantReward(this);

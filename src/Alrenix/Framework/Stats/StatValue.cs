@@ -144,7 +144,7 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        value = (int)0;
+                        value = 0;
                         break;
                     }
                 case StatValueType.Float:
@@ -159,7 +159,7 @@ namespace Alrenix.Framework.Stats
                     }
                 case StatValueType.Bool:
                     {
-                        value = (bool)false;
+                        value = false;
                         break;
                     }
                 case StatValueType.String:
@@ -183,7 +183,7 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        value = (int)0;
+                        value = 0;
                         break;
                     }
                 case StatValueType.Float:
@@ -198,7 +198,7 @@ namespace Alrenix.Framework.Stats
                     }
                 case StatValueType.Bool:
                     {
-                        value = (bool)false;
+                        value = false;
                         break;
                     }
                 case StatValueType.String:
@@ -258,23 +258,23 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Float:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Double:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.Bool:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 case StatValueType.String:
                     {
-                        return (T)((object)value);
+                        return (T)value;
                     }
                 default:
                     {
@@ -648,7 +648,7 @@ namespace Alrenix.Framework.Stats
             }
         }
 
-        public override bool Equals(System.Object x)
+        public override bool Equals(object x)
         {
             // The comparison is only against the inner value, so an equal StatValue passed here
             // compares by its boxed value, not by this struct.
@@ -796,18 +796,15 @@ namespace Alrenix.Framework.Stats
                     {
                         // Int addition is unchecked, so a sum past int.MaxValue wraps to a
                         // negative number.
-                        int returnValue = (int)x.value + (int)y.value;
-                        return returnValue;
+                        return (int)x.value + (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value + (float)y.value;
-                        return returnValue;
+                        return (float)x.value + (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value + (double)y.value;
-                        return returnValue;
+                        return (double)x.value + (double)y.value;
                     }
                 default:
                     {
@@ -838,18 +835,15 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        int returnValue = (int)x.value - (int)y.value;
-                        return returnValue;
+                        return (int)x.value - (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value - (float)y.value;
-                        return returnValue;
+                        return (float)x.value - (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value - (double)y.value;
-                        return returnValue;
+                        return (double)x.value - (double)y.value;
                     }
                 default:
                     {
@@ -878,18 +872,15 @@ namespace Alrenix.Framework.Stats
             {
                 case StatValueType.Int:
                     {
-                        int returnValue = (int)x.value * (int)y.value;
-                        return returnValue;
+                        return (int)x.value * (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value * (float)y.value;
-                        return returnValue;
+                        return (float)x.value * (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value * (double)y.value;
-                        return returnValue;
+                        return (double)x.value * (double)y.value;
                     }
                 default:
                     {
@@ -918,18 +909,15 @@ namespace Alrenix.Framework.Stats
                 case StatValueType.Int:
                     {
                         // Int division truncates, 7/2 gives 3, and dividing by int 0 throws.
-                        int returnValue = (int)x.value / (int)y.value;
-                        return returnValue;
+                        return (int)x.value / (int)y.value;
                     }
                 case StatValueType.Float:
                     {
-                        float returnValue = (float)x.value / (float)y.value;
-                        return returnValue;
+                        return (float)x.value / (float)y.value;
                     }
                 case StatValueType.Double:
                     {
-                        double returnValue = (double)x.value / (double)y.value;
-                        return returnValue;
+                        return (double)x.value / (double)y.value;
                     }
                 default:
                     {
