@@ -105,7 +105,7 @@ namespace Alrenix.Module.Character
             {
                 AssembleWheel();
             }
-            float degrees = 3600 + UnityEngine.Random.Range(minRot[catToSpinFor],maxRot[catToSpinFor]) - CirclePinTransform.localEulerAngles.z;
+            float degrees = 3600 + Random.Range(minRot[catToSpinFor],maxRot[catToSpinFor]) - CirclePinTransform.localEulerAngles.z;
             LogString("Spinning: "+degrees.ToString() + "/" + (degrees % 360));
             Spin(degrees);
         }

@@ -11,7 +11,7 @@ namespace Alrenix.Module.Character
 
         void OnEnable()
         {
-            int currentCurrency = Singleton<Alrenix.Framework.Stats.StatManager>.Instance.GetStatFromName("TotalCurrency").value.GetValue<int>();
+            int currentCurrency = Singleton<StatManager>.Instance.GetStatFromName("TotalCurrency").value.GetValue<int>();
             int characterBuyCost = Singleton<CharacterManager>.Instance.CharacterBuyCost;
             CurrencyValue.text = Mathf.Max(characterBuyCost -currentCurrency, 0).ToString();
         }

@@ -152,12 +152,12 @@ namespace Alrenix.Module.Powerup
                     if (price > money)
                     {
                         panel.buyButton.interactable = false;
-                        panel.buyButton.GetComponent<Alrenix.Framework.LoadAnimationRuntimeEventTrigger>().Disable();
+                        panel.buyButton.GetComponent<LoadAnimationRuntimeEventTrigger>().Disable();
                     }
                     else
                     {
                         panel.buyButton.interactable = true;
-                        panel.buyButton.GetComponent<Alrenix.Framework.LoadAnimationRuntimeEventTrigger>().Enable();
+                        panel.buyButton.GetComponent<LoadAnimationRuntimeEventTrigger>().Enable();
                     }
                 }
             }
@@ -257,7 +257,7 @@ namespace Alrenix.Module.Powerup
 
         public void RewardMoney()
         {
-            Alrenix.Framework.Utility.SingletonClass<GameEventManager>.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, 492876847));
+            SingletonClass<GameEventManager>.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, 492876847));
 
             AudioController._.CurrencyReward();
             RewardClaimButton.SetActive(false);

@@ -14,9 +14,9 @@ namespace Alrenix.Module.Powerup
     public class PowerupSettings : ScriptableObject
     {
         [SerializeField]
-        public Alrenix.Framework.Stats.StatsData statsData;
+        public StatsData statsData;
         [SerializeField]
-        public Alrenix.Framework.Events.EventData eventData;
+        public EventData eventData;
 
         [Header("Powerup Descriptions")]
         public string lockedDescription;
