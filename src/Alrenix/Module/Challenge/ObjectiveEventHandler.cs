@@ -1,4 +1,5 @@
 using Alrenix.Framework.Events;
+using Alrenix.Framework.Stats;
 namespace Alrenix.Module.Challenge
 {
     /// <summary>
@@ -30,7 +31,7 @@ namespace Alrenix.Module.Challenge
                 {
                     int? tempParam1 = results[1] as int?;
                     // A second int arg equal to this constant makes the event add no progress.
-                    if (tempParam1 != null && tempParam1 == 492876847)//OnChallengeReplayed
+                    if (tempParam1 != null && tempParam1 == Stat.RewardCode)//OnChallengeReplayed
                     {
                         return;
                     }

@@ -317,7 +317,7 @@ namespace Alrenix.Module.Character
         public void RewardMoney()
         {
             // Grants 25 currency through the event system, which updates the TotalCurrency stat.
-            GameEventManager.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, 492876847));
+            GameEventManager.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, Stat.RewardCode));
 
             AudioController._.CurrencyReward();
             RewardClaimButton.SetActive(false);

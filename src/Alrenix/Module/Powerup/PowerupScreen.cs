@@ -257,7 +257,7 @@ namespace Alrenix.Module.Powerup
 
         public void RewardMoney()
         {
-            SingletonClass<GameEventManager>.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, 492876847));
+            SingletonClass<GameEventManager>.Instance.Notify("RewardTotalCurrency", new GameEventArgs(25, Stat.RewardCode));
 
             AudioController._.CurrencyReward();
             RewardClaimButton.SetActive(false);
