@@ -16,29 +16,29 @@ namespace Alrenix.Module.Challenge
 
         public void ExecuteEvent(object sender, GameEventArgs args)
         {
-            object[] results = args.GetArgs();
+            object[] values = args.GetArgs();
             // The step defaults to 1 when there are no args or the first arg is not an int.
-            int num = 1;
-            if (results != null && results.Length > 0)
+            int amount = 1;
+            if (values != null && values.Length > 0)
             {
-                int? tempNum = results[0] as int?;
-                if (tempNum != null)
+                int? firstArg = values[0] as int?;
+                if (firstArg != null)
                 {
-                    num = tempNum.Value;
+                    amount = firstArg.Value;
                 }
 
-                if (results.Length > 1)
+                if (values.Length > 1)
                 {
-                    int? tempParam1 = results[1] as int?;
+                    int? secondArg = values[1] as int?;
                     // A second int arg equal to this constant makes the event add no progress.
-                    if (tempParam1 != null && tempParam1 == Stat.RewardCode)//OnChallengeReplayed
+                    if (secondArg != null && secondArg == Stat.RewardCode)//OnChallengeReplayed
                     {
                         return;
                     }
                 }
             }
 
-            challengeModel.UpdateProgress(num);//Goes to ChallengeModel
+            challengeModel.UpdateProgress(amount);//Goes to ChallengeModel
         }
     }
 }
