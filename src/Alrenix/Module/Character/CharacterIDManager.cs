@@ -42,12 +42,12 @@ namespace Alrenix.Module.Character
         {
             int freshID = 1;// Start at 1, 0 do not use since 0 is used generally when total unambiguousity is not important and when none of character ID exist
 
-            for (int i1 = 0; i1 < Characters.Count; ++i1)
+            for (int i = 0; i < Characters.Count; ++i)
             {
-                if (Characters[i1].ID == freshID)
+                if (Characters[i].ID == freshID)
                 {
                     freshID += 1;
-                    i1 = -1;
+                    i = -1;
                 }
             }
             return freshID;

@@ -114,10 +114,10 @@ namespace Alrenix.Module.Character
                 if (lastCategoryInt >= 0 && ci.CategoryInt != lastCategoryInt)
                 {
                     // Add divider
-                    GameObject newParent = Instantiate(dividerPrefab, scrollBar.transform);
-                    newParent.SetActive(true);
-                    newParent.transform.localScale = Vector3.one;
-                    newParent.transform.localPosition = new Vector3(newParent.transform.localPosition.x, newParent.transform.localPosition.y, 0f);
+                    GameObject divider = Instantiate(dividerPrefab, scrollBar.transform);
+                    divider.SetActive(true);
+                    divider.transform.localScale = Vector3.one;
+                    divider.transform.localPosition = new Vector3(divider.transform.localPosition.x, divider.transform.localPosition.y, 0f);
                     // Cards step 400 and a divider adds 100, e.g. two cards then a divider then a
                     // third card give snaps 0, 400, 900.
                     cPos += 100f;

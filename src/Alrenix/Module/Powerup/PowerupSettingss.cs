@@ -51,10 +51,10 @@ namespace Alrenix.Module.Powerup
         /// <summary>
         /// Returns the PowerupData of the powerup at the given index
         /// </summary>
-        public PowerupData GetPowerupData(int challengeIndex)
+        public PowerupData GetPowerupData(int index)
         {
             // No bounds check; an index outside 0..Count-1 throws.
-            return powerups[challengeIndex];
+            return powerups[index];
         }
 
         /// <summary>
