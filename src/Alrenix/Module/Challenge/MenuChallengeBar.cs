@@ -215,8 +215,6 @@ namespace Alrenix.Module.Challenge
             // Set text boxes.
             challengeNumberText.text = LangMgr.Instance().getWord("challenge ") + challengeNumber + "/100";
 
-            ChallengeData currentChallengeData = Singleton<ChallengeManager>.Instance.challengeSettings.GetChallengeData(challengeNumber - 1);
-
             // Set text boxes.
             challengeDescriptionText.text = challengeText;
         }

@@ -103,8 +103,7 @@ namespace Alrenix.Module.Character
 
         void SetDestination()
         {
-            float nPos = GetNearestX(rectTransform.offsetMin.x);
-            destination = nPos;
+            destination = GetNearestX(rectTransform.offsetMin.x);
 
             // Clamp destination
             if (destination > 0)
