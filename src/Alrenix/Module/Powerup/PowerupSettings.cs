@@ -14,9 +14,9 @@ namespace Alrenix.Module.Powerup
     public class PowerupSettings : ScriptableObject
     {
         [SerializeField]
-        public Alrenix.Framework.Stats.StatsData statsData;
+        public StatsData statsData;
         [SerializeField]
-        public Alrenix.Framework.Events.EventData eventData;
+        public EventData eventData;
 
         [Header("Powerup Descriptions")]
         public string lockedDescription;
@@ -51,10 +51,10 @@ namespace Alrenix.Module.Powerup
         /// <summary>
         /// Returns the PowerupData of the powerup at the given index
         /// </summary>
-        public PowerupData GetPowerupData(int challengeIndex)
+        public PowerupData GetPowerupData(int index)
         {
             // No bounds check; an index outside 0..Count-1 throws.
-            return powerups[challengeIndex];
+            return powerups[index];
         }
 
         /// <summary>
