@@ -7,6 +7,7 @@ using Alrenix.Module.Challenge;
 using Alrenix.Module.Powerup;
 using Alrenix.Framework;
 using Alrenix.Framework.Saving;
+using Alrenix.Framework.Stats;
 
 /// <summary>
 /// Drives the runner: jumping, gravity, lava damage, camera follow, speed ramp, death, revive and
@@ -592,12 +593,12 @@ public class PlayerController : MonoBehaviour {
 		GameEventManager.Instance.Notify("OnGameStart", new GameEventArgs());
 		// Zero-valued events reset listeners at run start; the second argument is passed
 		// unchanged.
-		GameEventManager.Instance.Notify("OnScoreIncrease", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnLavaTrigger", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnJump", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnPickupHeart", new GameEventArgs(0, 878565631));
+		GameEventManager.Instance.Notify("OnScoreIncrease", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnLavaTrigger", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnJump", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnPickupHeart", new GameEventArgs(0, Stat.ResetCode));
         started = true;
         animator.SetBool("Run", true);
         AudioController._.StartGame();
