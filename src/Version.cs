@@ -16,7 +16,7 @@ public class Version : MonoBehaviour {
     public const int Version103_2 = 1032;
     public const int Version104 = 1040;
     public const int Version105 = 1050;
-    public const int CurrentVersion = 1040;
+    public const int CurrentVersion = Version104;
 
     public static bool IsFirstTimeOnCurrentVersion = false;
 
