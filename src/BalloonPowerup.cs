@@ -11,7 +11,7 @@ using DG.Tweening;
 /// Balloon flight pickup: it carries the player forward over GetValue() platforms, bobbing in the
 /// air, then pops.
 /// </summary>
-public class BalloonPowerup : Alrenix.Module.Powerup.Powerup {
+public class BalloonPowerup : Powerup {
 
     float currentFlightSpeed;
     public float maxFlightSpeed = 12, startFlightSpeed = 4, flightHeigth = 2, acceleration = 4, extraFlightTimer = 0.2f;
@@ -98,7 +98,7 @@ public class BalloonPowerup : Alrenix.Module.Powerup.Powerup {
         SingletonClass<GameEventManager>.Instance.Unsubscribe("OnScoreIncrease", ScoreAdded);
         PlayerController._.animator.SetBool("Flying", false);
         PlayerController._.ResetJumpSpeed();
-        Alrenix.Framework.Utility.Singleton<PowerupManager>.Instance.powerupActive = false;
+        Singleton<PowerupManager>.Instance.powerupActive = false;
         PlayerController._.BoosterActive = false;
         BalloonScript._.StopBalloon();
         powerupActive = false;

@@ -10,7 +10,7 @@ using UnityEngine;
 /// Rocket flight pickup: the same flight rules as the balloon, with screen shake and no bobbing
 /// once flightHeigth is reached.
 /// </summary>
-public class BoosterPowerup : Alrenix.Module.Powerup.Powerup {
+public class BoosterPowerup : Powerup {
 
     float currentFlightSpeed;
     public float maxFlightSpeed = 12, startFlightSpeed = 4, flightHeigth = 2, acceleration = 4;
@@ -88,7 +88,7 @@ public class BoosterPowerup : Alrenix.Module.Powerup.Powerup {
         PlayerController._.ResetJumpSpeed();
         // Shake is stopped here, paired with StartScreenShake in Activate.
         ScreenShake._.StopScreenShake();
-        Alrenix.Framework.Utility.Singleton<PowerupManager>.Instance.powerupActive = false;
+        Singleton<PowerupManager>.Instance.powerupActive = false;
         PlayerController._.BoosterActive = false;
         RocketScript._.StopRocket();
         AudioController._.StopRocket();

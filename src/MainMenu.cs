@@ -202,7 +202,7 @@ public class MainMenu : MonoBehaviour
         }
     }
 
-    void OnFinishedSharing(VoxelBusters.NativePlugins.eShareResult result)
+    void OnFinishedSharing(eShareResult result)
     {
     }
 

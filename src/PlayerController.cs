@@ -621,7 +621,7 @@ public class PlayerController : MonoBehaviour {
 		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(ScoreController._.score));
 		GameEventManager.Instance.Notify("UpdateRuns", new GameEventArgs(1));
 		GameEventManager.Instance.Notify("OnDeath", new GameEventArgs(1));
-		Singleton<global::Alrenix.Framework.Stats.StatManager>.Instance.SaveAllStats();
+		Singleton<StatManager>.Instance.SaveAllStats();
 		AudioController._.StopLava();
         Singleton<PowerupManager>.Instance.powerupActive = false;
 

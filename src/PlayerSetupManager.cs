@@ -168,7 +168,7 @@ public class PlayerSetupManager : MonoBehaviour
     /// </summary>
     static T CopyComponent<T>(T original, GameObject destination) where T : Component
     {
-        System.Type type = original.GetType();
+        Type type = original.GetType();
         Component copy = destination.AddComponent(type);
 
         FieldInfo[] fields = type.GetFields();
