@@ -29,9 +29,9 @@ public class multiplierScoreAnimation : MonoBehaviour
 		GameObject p;
 		if (followPlayerVertically) {
 			// Parenting to the player makes the popup track the player's vertical movement.
-			p = (GameObject)Instantiate (poppup, PlayerController._.player);
+			p = Instantiate (poppup, PlayerController._.player);
 		} else {
-			p = (GameObject)Instantiate (poppup, this.transform);
+			p = Instantiate (poppup, this.transform);
 			DOTweenAnimation[] a = p.GetComponentsInChildren<DOTweenAnimation> ();
 			foreach (DOTweenAnimation d in a) {
 				if (d.animationType == DOTweenAnimationType.LocalMove) {

@@ -105,7 +105,7 @@ public class ShareScreenshot : MonoBehaviour
             System.IO.File.WriteAllBytes(SaveFolder + "/screenshot.png", bytes);
 
             var shareSheet = new ShareSheet();
-            (shareSheet as VoxelBusters.NativePlugins.Internal.ShareImageUtility).AttachImageAtPath(SaveFolder + "/screenshot.png");
+            shareSheet.AttachImageAtPath(SaveFolder + "/screenshot.png");
             shareSheet.Text = currentShareText;
 
             NPBinding.UI.SetPopoverPointAtLastTouchPosition();
