@@ -28,8 +28,7 @@ public class CurrencyScript : Pickup
 			statVal.SetValue(0);
 		}
 
-		int val = statVal.GetValue<int>();
-		statVal.SetValue(val + 1);
+		statVal.SetValue(statVal.GetValue<int>() + 1);
         SingletonClass<GameEventManager>.Instance.Notify("UpdateCurrency", new GameEventArgs(1));
         
 

@@ -32,8 +32,7 @@ public class multiplierScoreAnimation : MonoBehaviour
 			p = Instantiate (poppup, PlayerController._.player);
 		} else {
 			p = Instantiate (poppup, this.transform);
-			DOTweenAnimation[] a = p.GetComponentsInChildren<DOTweenAnimation> ();
-			foreach (DOTweenAnimation d in a) {
+			foreach (DOTweenAnimation d in p.GetComponentsInChildren<DOTweenAnimation> ()) {
 				if (d.animationType == DOTweenAnimationType.LocalMove) {
 					// Local move targets are divided by this object's x scale so the popup travels
 					// the same world distance, e.g. scale 2 halves the offset.
