@@ -231,7 +231,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 	}
-    public bool IsMultiplayerActive {
+    public bool IsMultiplierActive {
         get {
             return multiplierActive;
         }

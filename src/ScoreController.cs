@@ -115,7 +115,7 @@ public class ScoreController : MonoBehaviour
         platformsPassed++;
 
         SingletonClass<GameEventManager>.Instance.Notify("OnScoreIncrease", new GameEventArgs(1));
-        if (PlayerController._.IsMultiplayerActive)
+        if (PlayerController._.IsMultiplierActive)
 		{
 			score++;
 

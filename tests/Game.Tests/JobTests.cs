@@ -289,13 +289,13 @@ namespace Game.Tests
         public void TheMultiplierDoublesTheScoreForItsTime()
         {
             Assert.IsType<ScoreMultiplierPowerup>(MeetPowerup(3));
-            Assert.True(PlayerController._.IsMultiplayerActive);
+            Assert.True(PlayerController._.IsMultiplierActive);
             TapFor(3);
             Assert.True(ScoreController._.platformsPassed > 0);
             Assert.Equal(2 * ScoreController._.platformsPassed, ScoreController._.score);
 
             TapFor(3);
-            Assert.False(PlayerController._.IsMultiplayerActive);
+            Assert.False(PlayerController._.IsMultiplierActive);
         }
 
         [Fact]
