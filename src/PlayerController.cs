@@ -530,15 +530,15 @@ public class PlayerController : MonoBehaviour {
 
         Collider[] hitColliders = Physics.OverlapBox(player.position, 0.3f  * Vector3.one);
 
-        foreach (Collider tmp in hitColliders){
-			if(tmp.tag == "Obstacle"){
+        foreach (Collider hitCollider in hitColliders){
+			if(hitCollider.tag == "Obstacle"){
                 // Standing inside an obstacle's bounds puts the floor on its top and skips the
                 // lava check for this step.
-                if (tmp.bounds.Contains(player.position))
+                if (hitCollider.bounds.Contains(player.position))
                 {
-                    bestHitHeigth = tmp.bounds.center.y + tmp.bounds.extents.y;
+                    bestHitHeigth = hitCollider.bounds.center.y + hitCollider.bounds.extents.y;
                     doLavaCheck = false;
-                    hitObject = tmp.transform.gameObject;
+                    hitObject = hitCollider.transform.gameObject;
                 }
 			}
 		}

@@ -90,18 +90,18 @@ public class PlayerSetupManager : MonoBehaviour
        
         if (currentCharacter != null && characterSceneObject != null)
         {
-            GameObject namePost = Instantiate(currentCharacter.Model);
-            namePost.transform.position = characterSceneObject.transform.position;
-            namePost.transform.rotation = characterSceneObject.transform.rotation;
+            GameObject newCharacterObject = Instantiate(currentCharacter.Model);
+            newCharacterObject.transform.position = characterSceneObject.transform.position;
+            newCharacterObject.transform.rotation = characterSceneObject.transform.rotation;
 
             // CopyComponent copies public fields only. Collider and rigidbody settings are
             // properties, so they are copied by hand below.
-            CopyComponent(characterSceneObject.GetComponent<PlayerController>(), namePost);
-            CopyComponent(characterSceneObject.GetComponent<BoxCollider>(), namePost);
-            CopyComponent(characterSceneObject.GetComponent<Rigidbody>(), namePost);
+            CopyComponent(characterSceneObject.GetComponent<PlayerController>(), newCharacterObject);
+            CopyComponent(characterSceneObject.GetComponent<BoxCollider>(), newCharacterObject);
+            CopyComponent(characterSceneObject.GetComponent<Rigidbody>(), newCharacterObject);
 
             PlayerController base_character = characterSceneObject.GetComponent<PlayerController>();
-            PlayerController model = namePost.GetComponent<PlayerController>();
+            PlayerController model = newCharacterObject.GetComponent<PlayerController>();
 
             model.GetComponent<BoxCollider>().size = base_character.GetComponent<BoxCollider>().size;
             model.GetComponent<BoxCollider>().center = base_character.GetComponent<BoxCollider>().center;
@@ -112,10 +112,10 @@ public class PlayerSetupManager : MonoBehaviour
 
             // Effect objects are reparented to the new model before the placeholder is destroyed,
             // so they are not destroyed along with it.
-            base_character.rocketObject.transform.parent = namePost.transform;
+            base_character.rocketObject.transform.parent = newCharacterObject.transform;
             model.rocketObject = base_character.rocketObject;
 
-            base_character.balloonObject.transform.parent = namePost.transform;
+            base_character.balloonObject.transform.parent = newCharacterObject.transform;
             model.balloonObject = base_character.balloonObject;
 
             model.jumpOnFireParticles = base_character.jumpOnFireParticles;
@@ -123,24 +123,24 @@ public class PlayerSetupManager : MonoBehaviour
             model.multiplierParticlesLanding = base_character.multiplierParticlesLanding;
             // Landing particles kept under the placeholder move with it; ones placed in the world stay.
             if (model.multiplierParticlesLanding.transform.parent == characterSceneObject.transform)
-                model.multiplierParticlesLanding.transform.parent = namePost.transform;
+                model.multiplierParticlesLanding.transform.parent = newCharacterObject.transform;
 
-            base_character.multiplierParticles.transform.parent = namePost.transform;
+            base_character.multiplierParticles.transform.parent = newCharacterObject.transform;
             model.multiplierParticles = base_character.multiplierParticles;
-            base_character.jumpOnFireParticles.gameObject.transform.parent = namePost.transform;
-            base_character.shadowProjector.gameObject.transform.parent = namePost.transform;
+            base_character.jumpOnFireParticles.gameObject.transform.parent = newCharacterObject.transform;
+            base_character.shadowProjector.gameObject.transform.parent = newCharacterObject.transform;
             model.shadowProjector = base_character.shadowProjector;
-            model.reviveParticles.transform.parent = namePost.transform;
+            model.reviveParticles.transform.parent = newCharacterObject.transform;
 
             model.meshRenderer = model.GetComponentInChildren<SkinnedMeshRenderer>();
 
-            model.player = namePost.transform;
-            model.animator = namePost.GetComponent<Animator>();
+            model.player = newCharacterObject.transform;
+            model.animator = newCharacterObject.GetComponent<Animator>();
 
             // The old object is destroyed only after everything has been moved off it, and the new
             // model takes its place for later scene loads.
             Destroy(characterSceneObject);
-            characterSceneObject = namePost;
+            characterSceneObject = newCharacterObject;
         }
     }
 

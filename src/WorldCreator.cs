@@ -471,13 +471,13 @@ public class WorldCreator : MonoBehaviour
         {
             // Power-ups take priority over hearts; both go midway between the end of the gap and
             // the new platform's front point.
-            Vector3 heartTa = Vector3.Lerp(oldMin + objectDistance * Vector3.forward, min, 0.5f) + Vector3.up * heartHeigth;   //强化物的位置
-            powerup.GetComponent<Powerup>().SetPosition(heartTa); //相应的强化物的位置
+            Vector3 powerupPosition = Vector3.Lerp(oldMin + objectDistance * Vector3.forward, min, 0.5f) + Vector3.up * heartHeigth;   //强化物的位置
+            powerup.GetComponent<Powerup>().SetPosition(powerupPosition); //相应的强化物的位置
         }
         else if (shouldSpawnHeart)          //如果shouldSpawnHeart
         {
-            Vector3 heartT = Vector3.Lerp(oldMin + objectDistance * Vector3.forward, min, 0.5f) + Vector3.up * heartHeigth;  //血条的位置
-            SpawnPickup(heartT);   //实例化血条
+            Vector3 heartPosition = Vector3.Lerp(oldMin + objectDistance * Vector3.forward, min, 0.5f) + Vector3.up * heartHeigth;  //血条的位置
+            SpawnPickup(heartPosition);   //实例化血条
         }
         else //生成金币
         {
