@@ -89,27 +89,27 @@ public class AutoPlay : MonoBehaviour {
         if(Physics.Raycast(ray, out hit, .5f, layerMask)) {
             hitGround = true;
         }
-        RaycastHit hit2 = new RaycastHit();
+        RaycastHit nextGroundHit = new RaycastHit();
 
-        Ray ray2 = new Ray(pc.transform.position + pc.transform.forward * 0.3f, Vector3.down);
+        Ray nextGroundRay = new Ray(pc.transform.position + pc.transform.forward * 0.3f, Vector3.down);
         Debug.DrawRay(pc.transform.position + pc.transform.forward, Vector3.down, Color.blue);
-        if(Physics.Raycast(ray2, out hit2, .5f, layerMask)) {
+        if(Physics.Raycast(nextGroundRay, out nextGroundHit, .5f, layerMask)) {
             nextGround = true;
         }
-        RaycastHit hit3 = new RaycastHit();
+        RaycastHit obstacleHit = new RaycastHit();
         // This ray uses world forward, not the player's facing, to look for obstacles within 0.95
         // units.
-        Ray ray3 = new Ray(pc.transform.position, Vector3.forward);
+        Ray obstacleRay = new Ray(pc.transform.position, Vector3.forward);
         Debug.DrawRay(pc.transform.position, Vector3.forward, Color.yellow);
-        if(Physics.Raycast(ray3, out hit3, 0.95f, layerMask)) {
+        if(Physics.Raycast(obstacleRay, out obstacleHit, 0.95f, layerMask)) {
             obstacleAhead = true;
         }
 
         if(DoPowerups || (DoChallenges && ChallengeManager.Instance.challengeController.GetCurrentModel().GetChallengeData().GetObjective() == "Heart")) {
-            RaycastHit hit4 = new RaycastHit();
+            RaycastHit upgradeHit = new RaycastHit();
             // Looks up and forward for pickups, with no layer mask, so any collider hit counts.
-            Ray ray4 = new Ray(pc.transform.position + Vector3.up * 1.5f, Vector3.forward + Vector3.up);
-            if(Physics.Raycast(ray4, out hit4, 1.5f)) {
+            Ray upgradeRay = new Ray(pc.transform.position + Vector3.up * 1.5f, Vector3.forward + Vector3.up);
+            if(Physics.Raycast(upgradeRay, out upgradeHit, 1.5f)) {
                 upgradeAhead = true;
             }
 
