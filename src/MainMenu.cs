@@ -191,9 +191,9 @@ public class MainMenu : MonoBehaviour
         }            
     }
 
-    void EscapeResult(string _in)
+    void EscapeResult(string buttonPressed)
     {
-        switch (_in)
+        switch (buttonPressed)
         {
             // Any other result, including "No", leaves the game running.
             case "Yes":

@@ -24,22 +24,22 @@ public class Version : MonoBehaviour {
 
     void Awake()    //Allows for checking gone before, perfect for updating player store
     {
-        int currentVersion = SaveManager.Load<int>("FloorIsLava_VersionID");  //See if there is a previous version
-        PreviousVersion = currentVersion;
+        int savedVersion = SaveManager.Load<int>("FloorIsLava_VersionID");  //See if there is a previous version
+        PreviousVersion = savedVersion;
 
-        if (currentVersion == VersionUnknown) //Unkown
+        if (savedVersion == VersionUnknown) //Unkown
         {
             IsFirstTimeOnCurrentVersion = true;
         }
 
         // Any older stored ID, including 0 when nothing was saved, counts as a first launch. A
         // newer stored ID leaves the flag false.
-        if (currentVersion < CurrentVersion) //Version changed
+        if (savedVersion < CurrentVersion) //Version changed
         {
             IsFirstTimeOnCurrentVersion = true;
         }
 
-        if (currentVersion == CurrentVersion)
+        if (savedVersion == CurrentVersion)
         {
             IsFirstTimeOnCurrentVersion = false;
         }
