@@ -105,7 +105,7 @@ public class PlayerSetupManager : MonoBehaviour
 
             model.GetComponent<BoxCollider>().size = base_character.GetComponent<BoxCollider>().size;
             model.GetComponent<BoxCollider>().center = base_character.GetComponent<BoxCollider>().center;
-            model.GetComponent<BoxCollider>().isTrigger = base_character.GetComponent<BoxCollider>().isTrigger; ;
+            model.GetComponent<BoxCollider>().isTrigger = base_character.GetComponent<BoxCollider>().isTrigger;
 
             model.GetComponent<Rigidbody>().isKinematic = base_character.GetComponent<Rigidbody>().isKinematic;
             model.GetComponent<Rigidbody>().useGravity = base_character.GetComponent<Rigidbody>().useGravity;
