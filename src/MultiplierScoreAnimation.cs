@@ -29,11 +29,10 @@ public class multiplierScoreAnimation : MonoBehaviour
 		GameObject p;
 		if (followPlayerVertically) {
 			// Parenting to the player makes the popup track the player's vertical movement.
-			p = (GameObject)Instantiate (poppup, PlayerController._.player);
+			p = Instantiate (poppup, PlayerController._.player);
 		} else {
-			p = (GameObject)Instantiate (poppup, this.transform);
-			DOTweenAnimation[] a = p.GetComponentsInChildren<DOTweenAnimation> ();
-			foreach (DOTweenAnimation d in a) {
+			p = Instantiate (poppup, this.transform);
+			foreach (DOTweenAnimation d in p.GetComponentsInChildren<DOTweenAnimation> ()) {
 				if (d.animationType == DOTweenAnimationType.LocalMove) {
 					// Local move targets are divided by this object's x scale so the popup travels
 					// the same world distance, e.g. scale 2 halves the offset.

@@ -7,6 +7,7 @@ using Alrenix.Module.Challenge;
 using Alrenix.Module.Powerup;
 using Alrenix.Framework;
 using Alrenix.Framework.Saving;
+using Alrenix.Framework.Stats;
 
 /// <summary>
 /// Drives the runner: jumping, gravity, lava damage, camera follow, speed ramp, death, revive and
@@ -230,7 +231,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 	}
-    public bool IsMultiplayerActive {
+    public bool IsMultiplierActive {
         get {
             return multiplierActive;
         }
@@ -529,15 +530,15 @@ public class PlayerController : MonoBehaviour {
 
         Collider[] hitColliders = Physics.OverlapBox(player.position, 0.3f  * Vector3.one);
 
-        foreach (Collider tmp in hitColliders){
-			if(tmp.tag == "Obstacle"){
+        foreach (Collider hitCollider in hitColliders){
+			if(hitCollider.tag == "Obstacle"){
                 // Standing inside an obstacle's bounds puts the floor on its top and skips the
                 // lava check for this step.
-                if (tmp.bounds.Contains(player.position))
+                if (hitCollider.bounds.Contains(player.position))
                 {
-                    bestHitHeigth = tmp.bounds.center.y + tmp.bounds.extents.y;
+                    bestHitHeigth = hitCollider.bounds.center.y + hitCollider.bounds.extents.y;
                     doLavaCheck = false;
-                    hitObject = tmp.transform.gameObject;
+                    hitObject = hitCollider.transform.gameObject;
                 }
 			}
 		}
@@ -592,12 +593,12 @@ public class PlayerController : MonoBehaviour {
 		GameEventManager.Instance.Notify("OnGameStart", new GameEventArgs());
 		// Zero-valued events reset listeners at run start; the second argument is passed
 		// unchanged.
-		GameEventManager.Instance.Notify("OnScoreIncrease", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnLavaTrigger", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnJump", new GameEventArgs(0, 878565631));
-		GameEventManager.Instance.Notify("OnPickupHeart", new GameEventArgs(0, 878565631));
+		GameEventManager.Instance.Notify("OnScoreIncrease", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("UpdateCurrency", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnLavaTrigger", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnJump", new GameEventArgs(0, Stat.ResetCode));
+		GameEventManager.Instance.Notify("OnPickupHeart", new GameEventArgs(0, Stat.ResetCode));
         started = true;
         animator.SetBool("Run", true);
         AudioController._.StartGame();
@@ -620,7 +621,7 @@ public class PlayerController : MonoBehaviour {
 		GameEventManager.Instance.Notify("UpdateScore", new GameEventArgs(ScoreController._.score));
 		GameEventManager.Instance.Notify("UpdateRuns", new GameEventArgs(1));
 		GameEventManager.Instance.Notify("OnDeath", new GameEventArgs(1));
-		Singleton<global::Alrenix.Framework.Stats.StatManager>.Instance.SaveAllStats();
+		Singleton<StatManager>.Instance.SaveAllStats();
 		AudioController._.StopLava();
         Singleton<PowerupManager>.Instance.powerupActive = false;
 
