@@ -18,11 +18,11 @@ namespace Alrenix.Framework
 
         public void Spawn(GameObject posToSpawn)
         {
-            // The manager adds pools over several frames, so the lookup done in Start may find
-            // nothing; the first spawn then takes the pool from the manager's children by name.
+            // The lookup done in Start finds nothing for a pool not made yet, so it is retried on
+            // the first spawn.
             if(particlePool == null)
             {
-                particlePool = Singleton<ParticlePoolManager>.Instance.transform.Find(particleName).GetComponent<ObjectPool>();
+                particlePool = Singleton<ParticlePoolManager>.Instance.GetParticlePool(particleName);
             }
             particlePool.SpawnObjectAt(posToSpawn);
         }

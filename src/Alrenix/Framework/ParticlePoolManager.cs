@@ -19,8 +19,8 @@ namespace Alrenix.Framework
         {
             particlePools = new List<ObjectPool>();
 
-            // Pools are listed one child per 0.01 s, so GetParticlePool can return null for a pool
-            // that exists but is not listed yet.
+            // Pools are listed one child per 0.01 s; GetParticlePool finds one not listed yet
+            // among the children by name.
             Timing.RunCoroutine(GetChildPools());
         }
 
@@ -46,7 +46,8 @@ namespace Alrenix.Framework
                 }
             }
 
-            return null;
+            Transform pool = transform.Find(name);
+            return pool != null ? pool.GetComponent<ObjectPool>() : null;
         }
 
 
